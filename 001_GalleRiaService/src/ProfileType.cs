@@ -1,0 +1,9 @@
+namespace GalleRia.Service
+{
+	// Individual or Organization profiles
+	public enum ProfileType
+	{
+		Individual,
+		Organization
+	}
+}
