@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Contracts;
 using XLabs.Ioc;
 using GalleRia.Service;
 

@@ -414,7 +414,7 @@ namespace GalleRia.Core
             TourResults res = new TourResults { Results = new List<Tour> () };
 
             try {
-                TourResults serviceResult = await _client.GetTourAsync (tq);
+                Service.TourResults serviceResult = await _client.GetTourAsync (tq);
                 res = Mapper.Map2Mobile (serviceResult);
                 //for each tour check if it's been modified and needs updating
                 foreach (Tour r in res.Results) {

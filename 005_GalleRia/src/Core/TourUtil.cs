@@ -13,11 +13,11 @@ namespace GalleRia.Core
                         t.Owner_UserID == u.profile.UserID);
 
             // Needs a signed-in profile. The owner can always post. Otherwise posting must be
-            // OPEN, or PERMITTED with the user in TourAccessUsers.
+            // Public, or Private with the user in TourAccessUsers.
             t.CanPost = (u.profile != null &&
                 (t.Owner_UserID == u.profile.UserID ||
-                 t.Posting == TourAccessType.OPEN ||
-                 (t.Posting == TourAccessType.PERMITTED &&
+                 t.Posting == TourAccessType.Public ||
+                 (t.Posting == TourAccessType.Private &&
                         (t.TourAccessUsers != null && t.TourAccessUsers.Exists(x => x.ID == u.profile.UserID)))));
 
             if (t.Blogs != null)

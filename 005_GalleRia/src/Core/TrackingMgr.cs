@@ -135,7 +135,7 @@ namespace GalleRia.Core
                     resp.Status = "GPS unavailable";
                     return resp;
                 }
-                var pos = new Service.Position() { Latitude = geoPos.Latitude, Longitude = geoPos.Longitude };
+                var pos = new Position() { Latitude = geoPos.Latitude, Longitude = geoPos.Longitude };
                 var r = await Tick(tracking, pos);
                 if (r == null)
                 {
@@ -159,7 +159,7 @@ namespace GalleRia.Core
         /// Posts only for TrackingType.Other; any other type returns an empty response without
         /// posting.
         /// </summary>
-        public async Task<GeoPostingResponse> Tick(Tracking tracking, Service.Position pos)
+        public async Task<GeoPostingResponse> Tick(Tracking tracking, Position pos)
         {
             PositionResponse resp = null;
             var response = new GeoPostingResponse();
@@ -167,12 +167,12 @@ namespace GalleRia.Core
             {
                 switch (tracking.Type)
                 {
-                    case (TrackingType.Other):
+                    case (TrackingType.Live):
                         var u = _cache.ActiveUser.Get();
                         var t = _cache.ActiveTour.Get();
                         // The active tour is compared with a freshly constructed Tour's ID, so an
                         // active tour that still has the default ID posts as Mine instead of Tour.
-                        var ptype = t.TourID == new Tour().TourID ? Service.PositionRequestType.Mine : Service.PositionRequestType.Tour;
+                        var ptype = t.TourID == new Tour().TourID ? Service.PositionRequestType.Friends : Service.PositionRequestType.Tour;
                         _logger.Info(string.Format("TrackingMgr posting user:{0}, tour:{1}, pos:{2}", u.profile.UserID, t.TourID, ptype.ToString()));
                         // we post the location and get back updated list of friends
                         resp = await _client.PostPositionAsync(

@@ -14,7 +14,7 @@ namespace GalleRia.DAL
         public PersistenceManager<OfflineTours> OfflineTours { get; set; }
         public PersistenceManager<Purchased> Purchased { get; set; }
         public PersistenceManager<ActiveUser> ActiveUser { get; set; }
-        public PersistenceManager<Tour> ActiveTour { get; set; }
+        public PersistenceManager<Core.Tour> ActiveTour { get; set; }
         public PersistenceManager<PositionResponse> ActivePositions { get; set; }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace GalleRia.DAL
             // Each PersistenceManager uses its type name as the file name, so two managers of the
             // same type would overwrite each other.
             ActivePositions = new PersistenceManager<PositionResponse>(platformIO);
-            ActiveTour = new PersistenceManager<Tour>(platformIO);
+            ActiveTour = new PersistenceManager<Core.Tour>(platformIO);
             ActiveUser = new PersistenceManager<ActiveUser>(platformIO);
             OfflineTours = new PersistenceManager<OfflineTours>(platformIO);
             Purchased = new PersistenceManager<Purchased>(platformIO);

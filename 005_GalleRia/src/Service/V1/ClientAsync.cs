@@ -103,17 +103,17 @@ namespace GalleRia.Service.V1
             return (List<LinkedTrip>)await GetHttpAsync(ep, "GET", typeof(List<LinkedTrip>), true, _timeoutShort);
         }
 
-        public async Task<TourResults> GetTourAsync(TourQuery tq)
+        public async Task<Service.TourResults> GetTourAsync(TourQuery tq)
         {
 
             if (!UsingNetwork())
             {
                 // An empty result set with a non-null list, so callers can loop over results
                 // without a null check.
-                return new TourResults {results = new List<Tour>()};
+                return new Service.TourResults {results = new List<Service.Tour>()};
             }
-            return (TourResults) await SendHttpWithReturn("api/v1/Tour/Search", HttpMethod.Post, 
-                    JsonConvert.SerializeObject(tq), true, typeof(TourResults));
+            return (Service.TourResults) await SendHttpWithReturn("api/v1/Tour/Search", HttpMethod.Post, 
+                    JsonConvert.SerializeObject(tq), true, typeof(Service.TourResults));
 
         }
 
@@ -124,7 +124,7 @@ namespace GalleRia.Service.V1
             return (List<TagCount>)await GetHttpAsync(ep, "GET", typeof(List<TagCount>), false, _timeoutShort);
         }
 
-        public async Task<HttpResponseMessage> CreateTourAsync(Tour t)
+        public async Task<HttpResponseMessage> CreateTourAsync(Service.Tour t)
         {
             return await SendHttpAsync("api/v1/Tour/PostTour", 
                 HttpMethod.Post, JsonConvert.SerializeObject(t), true, _timeoutShort);
@@ -136,7 +136,7 @@ namespace GalleRia.Service.V1
                 HttpMethod.Post, JsonConvert.SerializeObject(t), true, _timeoutShort);
         }
 
-        public async Task<HttpResponseMessage> UpdateTourAsync(Tour t, bool isFullTour)
+        public async Task<HttpResponseMessage> UpdateTourAsync(Service.Tour t, bool isFullTour)
         {
             return await SendHttpAsync("api/v1/Tour",
                 HttpMethod.Put, JsonConvert.SerializeObject(t), true, _timeoutShort);
@@ -239,7 +239,7 @@ namespace GalleRia.Service.V1
         {
             FriendRequest r = new FriendRequest
             {
-                Action = FriendAction.Pending,
+                Action = FriendAction.Invite,
                 You_UserID = userID
             };
             return await SendHttpAsync("api/v1/friend",
@@ -250,7 +250,7 @@ namespace GalleRia.Service.V1
         {
             FriendRequest r = new FriendRequest
             {
-                Action = FriendAction.Pending,
+                Action = FriendAction.Invite,
                 You_email = email
             };
             return await SendHttpAsync("api/v1/friend",
@@ -278,7 +278,7 @@ namespace GalleRia.Service.V1
         {
             AuthRequest req = new AuthRequest
             {
-                Action = AuthAction.forgotpassword,
+                Action = AuthAction.AnonRequestPasswordReset,
                 Email = email
             };
             // Sent without auth, since a password reset is asked for by a user who cannot log in.
@@ -368,7 +368,7 @@ namespace GalleRia.Service.V1
                 // privacy and email preference are not part of registration: must set separately after login
                 bool OK = await LoginAsync(new AuthRequest
                     {
-                        Email = p.Email, Password = p.Password, TokenProvider = AuthProvider.website
+                        Email = p.Email, Password = p.Password, TokenProvider = AuthProvider.GalleRia
                     });
                 // A failed login after a successful registration returns "Forbidden" even though
                 // the account now exists.
@@ -452,7 +452,7 @@ namespace GalleRia.Service.V1
             {
                 PositionRequest req = new PositionRequest
                 {
-                    MyPosition = new Position
+                    MyPosition = new Service.Position
                     {
                         UserID = userID,
                         TourID = tourID,
