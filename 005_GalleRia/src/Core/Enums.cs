@@ -57,7 +57,11 @@ namespace GalleRia.Core
         showAds,
         lastKnownLocation,
         version,
-        acceptedTermsAndConditions
+        acceptedTermsAndConditions,
+        serviceURL,
+        webURL,
+        searchURL,
+        tileURL
     }
 
     public enum TrackDirection {

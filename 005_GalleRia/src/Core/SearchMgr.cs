@@ -22,9 +22,13 @@ namespace GalleRia.Core
         Dictionary<Category, string> _galleriaCategories;  //map from galleria summary categories to google place types
         Dictionary<string, Category> _google2galleriaMap;
 
-        const string placesSearchCategoryUriTemplate = "https://maps.googleapis.com/maps/api/place/nearbysearch/json?location={0},{1}&rankby=distance&sensor=true&types={2}&key={3}"; //PRODUCTION
-        const string placesSearchKeywordUriTemplate = "https://maps.googleapis.com/maps/api/place/nearbysearch/json?location={0},{1}&rankby=distance&sensor=true&keyword={2}&key={3}"; //PRODUCTION
-        const string placesDetailUriTemplate = "https://maps.googleapis.com/maps/api/place/details/json?reference={0}&sensor=true&key={1}";  //PRODUCTION
+        /// <summary>
+        /// The places host; Global.Init replaces it when the searchURL setting is set.
+        /// </summary>
+        public static string Host = "https://maps.googleapis.com/";
+        static string placesSearchCategoryUriTemplate => Host + "maps/api/place/nearbysearch/json?location={0},{1}&rankby=distance&sensor=true&types={2}&key={3}"; //PRODUCTION
+        static string placesSearchKeywordUriTemplate => Host + "maps/api/place/nearbysearch/json?location={0},{1}&rankby=distance&sensor=true&keyword={2}&key={3}"; //PRODUCTION
+        static string placesDetailUriTemplate => Host + "maps/api/place/details/json?reference={0}&sensor=true&key={1}";  //PRODUCTION
 
 
         private string _lic = ""; //PRODUCTION

@@ -9,6 +9,10 @@ namespace GalleRia.Core
     /// </summary>
     public class TileMgr : ITileMgr
     {
+        /// <summary>
+        /// The tile host; Global.Init replaces it when the tileURL setting is set.
+        /// </summary>
+        public static string Host = "http://tile.thunderforest.com/";
         IImageMgr _imageMgr;
         Dictionary<string, byte[]> _cachedTiles;
         TileProvider _tileProvider;
@@ -72,7 +76,7 @@ namespace GalleRia.Core
         /// </summary>
         public async Task<int> Clear()
         {
-            await _imageMgr.Clear("http://tile.thunderforest.com/");
+            await _imageMgr.Clear(Host);
             OfflineTours offlineTours = _cache.OfflineTours.Get(true);
             offlineTours.Tours.Clear();
             _cache.OfflineTours.Save(offlineTours);
@@ -88,12 +92,12 @@ namespace GalleRia.Core
             switch (_tileProvider)
             {
                 case TileProvider.OpenCycleMap:
-                    return string.Format("http://tile.thunderforest.com/cycle/{0}/{1}/{2}.png{3}",
+                    return string.Format(Host + "cycle/{0}/{1}/{2}.png{3}",
                         zoom, tileX, tileY,
                         string.IsNullOrEmpty(_tileProviderKey) ? "" : string.Format("?apikey={0}", _tileProviderKey));
 
                 case TileProvider.OpenCycleMapTranport:
-                    return string.Format("http://tile.thunderforest.com/transport/{0}/{1}/{2}.png{3}",
+                    return string.Format(Host + "transport/{0}/{1}/{2}.png{3}",
                         zoom, tileX, tileY,
                         string.IsNullOrEmpty(_tileProviderKey) ? "" : string.Format("?apikey={0}", _tileProviderKey));
 
