@@ -12,6 +12,7 @@ namespace GalleRia.Service
         // (NOAA Sig Wx)
         Thunderstorms,
         FreezingRain,
-        HeavySnow
+        HeavySnow,
+        High, Moderate, Low, Closed
     }
 }

@@ -12,6 +12,7 @@ using Xamarin.Forms.Platform.Android;
 using XLabs.Forms;
 using System.ComponentModel;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(CustomMenuListView), typeof(EvbeRix.CustomMenuListViewRenderer))]
 //Custom renderer for the menu list with icons
 
 namespace EvbeRix

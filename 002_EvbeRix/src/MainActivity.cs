@@ -13,13 +13,9 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.InAppBilling;
 using XLabs.Forms;
-using XLabs.Forms.Mvvm;
 using XLabs.Ioc;
 using XLabs.Platform.Device;
-using XLabs.Platform.Services.Media;
 using XLabs.Platform.Mvvm;
-using ACAST.Win8;
-using ACAST.Win8.Mvvm;
 using GalleRia.Android;
 using EvveLix;
 
@@ -103,10 +99,12 @@ namespace EvbeRix
             XFormsAppDroid app = new XFormsAppDroid();
             app.Init(this, true);
 
-            container.Register<GalleRia.Core.IPlatformApps>(new GalleRia.Android.PlatformApps());
-            container.Register<GalleRia.Core.IPlatformMap>(new GalleRia.Android.PlatformMap());
+            container.Register<GalleRia.Core.IPlatformApps>(new EvbeRix.PlatformApps());
+            container.Register<GalleRia.Core.IPlatformMap>(new EvbeRix.PlatformMap());
             container.Register<GalleRia.Core.IPlatformIO>(new GalleRia.Android.PlatformIO());
             container.Register<GalleRia.Core.ILog>(new GalleRia.Android.Log());
+            container.Register<GalleRia.Core.IPlatformScheduler>(new GalleRia.Android.PlatformScheduler());
+            container.Register<GalleRia.Core.IPlatformMedia>(new GalleRia.Android.PlatformMedia());
             // Device and display are resolved lazily on each request; the display is taken from
             // whatever device resolves at that time.
             container.Register<IDevice>(t => AndroidDevice.CurrentDevice).Register<IDisplay>(t => t.Resolve<IDevice>().Display);
@@ -134,7 +132,7 @@ namespace EvbeRix
 
         private void InitPurchaseManager(string psk)
         {
-            GalleRia.Core.PurchaseMgr mgr = new GalleRia.Core.PurchaseMgr(GalleRia.UI.Global.GetClient(true), GalleRia.UI.Global.Cache as GalleRia.Core.ICacheManager);
+            GalleRia.Core.PurchaseMgr mgr = new GalleRia.Core.PurchaseMgr(GalleRia.UI.Global.GetClient(true), GalleRia.UI.Global.Cache as GalleRia.DAL.CacheManager);
             mgr.LoadPurchasedItems(psk);
         }
 
@@ -147,7 +145,7 @@ namespace EvbeRix
 
             if(resultCode == Android.App.Result.Canceled)
             {
-                Xamarin.Forms.MessagingCenter.Send(new GalleRia.Core.Router(), Enum.GetName(typeof(GalleRia.Core.Messaging), GalleRia.Core.Messaging.PURCHASEDCANCELED));
+                Xamarin.Forms.MessagingCenter.Send(new GalleRia.Core.Router(), Enum.GetName(typeof(GalleRia.Core.Messaging), GalleRia.Core.Messaging.PurchaseCanceled));
             }
 
             // Canceled and Ok are handled separately; a successful result without purchase data
@@ -161,7 +159,7 @@ namespace EvbeRix
                 if (Xamarin.InAppBilling.Utilities.Security.VerifyPurchase(Resources.GetString(Resource.String.googleplaystorelicensekey), purchaseData, dataSignature))
                 {
                     Purchase purchase = (Purchase)GalleRia.Core.Serialization.StringToObject(purchaseData, typeof(Purchase));
-                    Xamarin.Forms.MessagingCenter.Send(new GalleRia.Core.Router(), Enum.GetName(typeof(GalleRia.Core.Messaging), GalleRia.Core.Messaging.PURCHASEDCOMPLETED), purchase.ProductId);
+                    Xamarin.Forms.MessagingCenter.Send(new GalleRia.Core.Router(), Enum.GetName(typeof(GalleRia.Core.Messaging), GalleRia.Core.Messaging.Purchased), purchase.ProductId);
                 }
             }
 
@@ -188,7 +186,7 @@ namespace EvbeRix
         /// </summary>
         public override void OnReceive (Context context, Intent intent) 
         {
-            GalleRia.Core.PurchaseMgr mgr = new GalleRia.Core.PurchaseMgr(GalleRia.UI.Global.GetClient(true), GalleRia.UI.Global.Cache as GalleRia.Core.ICacheManager);
+            GalleRia.Core.PurchaseMgr mgr = new GalleRia.Core.PurchaseMgr(GalleRia.UI.Global.GetClient(true), GalleRia.UI.Global.Cache as GalleRia.DAL.CacheManager);
             mgr.LoadPurchasedItems(_psk);
         }
 

@@ -13,6 +13,8 @@ using System.ComponentModel;
 using System.Collections.ObjectModel;
 using UrlImageViewHelper;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(PreviewListView), typeof(EvbeRix.PreviewListViewRenderer))]
+
 namespace EvbeRix
 {
 	/// <summary>

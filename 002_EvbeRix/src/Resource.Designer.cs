@@ -4,6 +4,24 @@ namespace EvbeRix
 {
 	public partial class Resource
 	{
+		public class Color
+		{
+			static Color()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+			private Color()
+			{
+			}
+
+			// aapt resource value: 0x7f060000
+			public const int BoundaryDenotedNaturePPP = 2131099648;
+
+			// aapt resource value: 0x7f060001
+			public const int BoundaryDenotedNatureProtected = 2131099649;
+		}
+
 		public class Drawable
 		{
 			static Drawable()
@@ -770,6 +788,9 @@ namespace EvbeRix
 
 			// aapt resource value: 0x7f0200fb
 			public const int notification_template_icon_bg = 2130837755;
+
+			// aapt resource value: 0x7f0200fc
+			public const int defaultpic = 2130837756;
 		}
 
 		public class Id
@@ -1355,6 +1376,15 @@ namespace EvbeRix
 
 			// aapt resource value: 0x7f0c008b
 			public const int wrapper_messages_buttons = 2131493003;
+
+			// aapt resource value: 0x7f0c00bf
+			public const int Name = 2131493055;
+
+			// aapt resource value: 0x7f0c00c0
+			public const int Description = 2131493056;
+
+			// aapt resource value: 0x7f0c00c1
+			public const int Icon = 2131493057;
 		}
 
 		public class Integer
@@ -1601,6 +1631,12 @@ namespace EvbeRix
 
 			// aapt resource value: 0x7f030042
 			public const int week = 2130903106;
+
+			// aapt resource value: 0x7f030043
+			public const int CustomMenuListItemView = 2130903107;
+
+			// aapt resource value: 0x7f030044
+			public const int PreviewListView = 2130903108;
 		}
 
 		public class Raw
@@ -1616,6 +1652,48 @@ namespace EvbeRix
 
 			// aapt resource value: 0x7f050000
 			public const int gtm_analytics = 2131034112;
+		}
+
+		public class String
+		{
+			static String()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+			private String()
+			{
+			}
+
+			// aapt resource value: 0x7f090000
+			public const int app_name = 2131296256;
+
+			// aapt resource value: 0x7f090001
+			public const int package = 2131296257;
+
+			// aapt resource value: 0x7f090002
+			public const int packageprefix = 2131296258;
+
+			// aapt resource value: 0x7f090003
+			public const int googleplaystorelicensekey = 2131296259;
+
+			// aapt resource value: 0x7f090004
+			public const int opencyclemaplicensekey = 2131296260;
+		}
+
+		public class Style
+		{
+			static Style()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+			private Style()
+			{
+			}
+
+			// aapt resource value: 0x7f0a0000
+			public const int Theme_Splash = 2131361792;
 		}
 	}
 }

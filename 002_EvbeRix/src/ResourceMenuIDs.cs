@@ -18,10 +18,8 @@ namespace EvbeRix
                 string tmp = Path.GetFileNameWithoutExtension(f);
                 switch (tmp)
                 {
-                // The key is spelled "adventure" while the drawable is "advanture"; both spellings
-                // must stay as they are to keep matching.
                 case "tourlistadventure":
-                    return Resource.Drawable.tourlistadvanture;
+                    return Resource.Drawable.tourlistadventure;
                 case "tourlistdownloaded":
                     return Resource.Drawable.tourlistdownloaded;
                 case "tourlistevent":

@@ -69,7 +69,7 @@ namespace GalleRia.Core
     }
 
     public enum TrackType {
-        Main, Alternate
+        Main, Alternate, Planning
     }
 
     public enum VMapLayerType {
@@ -78,6 +78,7 @@ namespace GalleRia.Core
 
     public enum VPOIType {
         Blog, Sponsor, SearchResult, Waypoint, Friend, Start, Route,
-        Bikeshare, ElePos, DistPos1, DistPos2, Cluster, Wind, Hazard
+        Bikeshare, ElePos, DistPos1, DistPos2, Cluster, Wind, Hazard,
+        Notification, BlogPost, TourHistory, TourLive
     }
 }

@@ -9,8 +9,10 @@ using Xamarin.Forms;
 using GalleRia.Core;
 using System.Collections.Generic;
 using GalleRia.Service;
-using GalleRia.UI.Global;
+using static GalleRia.UI.Global;
+using Position = Xamarin.Forms.Maps.Position;
 
+[assembly: ExportRenderer(typeof(GalleRia.UI.CustomBlogMap), typeof(EvbeRix.BlogMapRenderer))]
 namespace EvbeRix
 {
     public class BlogMapRenderer : MapRenderer, IOnMapReadyCallback
@@ -140,13 +142,13 @@ namespace EvbeRix
             MapView m = (MapView)Control;
 
             // Clears the previous pin first, so the GalleRia layer only ever holds one.
-            _customBlogMap.VMap.RemoveLayerFromMap(VMapLayerType.GalleRia);
+            _customBlogMap.VMap.RemoveLayerFromMap(VMapLayerType.Blog);
 
             PMarker marker = new PMarker(
                  System.Guid.NewGuid().ToString(),
                  new GalleRia.Service.LatLong(pos.Latitude, pos.Longitude),
                  VPOIType.Blog,
-                 VMapLayerType.GalleRia,
+                 VMapLayerType.Blog,
                  "",
                  "",
                  "",

@@ -2,6 +2,7 @@ using Android.Text;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(Editor), typeof(EvbeRix.CustomEditorSentenceCase))]
 namespace EvbeRix
 {
     public class CustomEditorSentenceCase : EditorRenderer

@@ -3,6 +3,7 @@ using Android.Text;
 using GalleRia.UI;
 using Xamarin.Forms;
 
+[assembly: ExportRenderer(typeof(Entry), typeof(EvbeRix.CustomEntryTitleCase))]
 namespace EvbeRix
 {
     public class CustomEntryTitleCase : EntryRenderer

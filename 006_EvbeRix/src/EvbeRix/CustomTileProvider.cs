@@ -19,14 +19,14 @@ namespace EvbeRix
 		const int TILE_WIDTH = 256;
 		const int TILE_HEIGHT = 256;
 
-		TileProvider _provider = null;
+		TileProvider _provider;
 		string _providerKey = null;
 
 		public CustomTileProvider(TileProvider provider)
 		{
 			_provider = provider;
 			// Only these two providers get a license key; others get an empty one.
-			if (_provider == TileProvider.OpenCycleMap || _provider == TileProvider.LandscapeMap)
+			if (_provider == TileProvider.OpenCycleMap || _provider == TileProvider.OpenCycleMapTranport)
 			{
 				_providerKey = Global.Keys.OpenCycleMapLicenseKey;
 			}

@@ -55,7 +55,7 @@ namespace EvbeRix
 			}
 		}
 
-		void g_PositionChanged(object sender, PositionEventArgs e)
+		void g_PositionChanged(object sender, Geolocator.Plugin.Abstractions.PositionEventArgs e)
 		{
 			// Position events can arrive off the UI thread; map calls must run on it.
 			Device.BeginInvokeOnMainThread(() =>
@@ -83,7 +83,7 @@ namespace EvbeRix
 			}
 		}
 
-		void g_PositionError(object sender, PositionErrorEventArgs e)
+		void g_PositionError(object sender, Geolocator.Plugin.Abstractions.PositionErrorEventArgs e)
 		{
 			Global.Logger.Error(string.Format("Geolocation error: {0}", e.Error));
 			return;

@@ -10,6 +10,7 @@ using GalleRia.UI;
 using Android.Widget;
 using GalleRia.Core;
 using GalleRia.Service;
+using Marker = Android.Gms.Maps.Model.Marker;
 
 namespace EvbeRix
 {
@@ -128,14 +129,14 @@ namespace EvbeRix
 			// Other providers leave the title empty.
 			switch (ctx.HazardProvider)
 			{
-				case HazardProvider.FEMA_FLOODINGHAZARDS:
+				case HazardProvider.NOAAFlood:
 					name.Text = "Flooding";
 					break;
-				case HazardProvider.HAZARDSD_HIGHWIND:
+				case HazardProvider.NOAASig:
 					// Assumes HazardPOI and POI are set for these providers.
 					name.Text = string.Format("{0} possible", ctx.HazardPOI.POI.Nam);
 					break;
-				case HazardProvider.SERVICES:
+				case HazardProvider.USGSFireData:
 					name.Text = ctx.HazardPOI.POI.Nam;
 					break;
 			}
@@ -148,7 +149,7 @@ namespace EvbeRix
 			{
 				AddRow("Source", ctx.Source, tabs);
 			}
-			if (ctx.HazardProvider == HazardProvider.FEMA_FLOODINGHAZARDS && ctx.HazardPOI.POI.Tags != null)
+			if (ctx.HazardProvider == HazardProvider.NOAAFlood && ctx.HazardPOI.POI.Tags != null)
 			{
 				var probability = ctx.HazardPOI.POI.Tags.Find(x => x.n.ToLower() == "probability");
 				if (probability != null)

@@ -5,7 +5,7 @@ using GalleRia.Core;
 using System.Collections.Generic;
 using Xamarin.InAppBilling;
 
-using GalleRia.UI.Global;
+using static GalleRia.UI.Global;
 
 namespace EvbeRix
 {

@@ -6,7 +6,8 @@ using Android.Graphics;
 using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
 using GalleRia.Service;
-using GalleRia.UI.Global;
+using Marker = Android.Gms.Maps.Model.Marker;
+using static GalleRia.UI.Global;
 
 namespace EvbeRix
 {
@@ -82,7 +83,7 @@ namespace EvbeRix
 				case GalleRia.Core.VPOIType.Blog:
                     options.SetIcon(Get2XBitmapFromAsset("marker_blog.png"));
                     break;
-                case GalleRia.Core.VPOIType.POI:
+                case GalleRia.Core.VPOIType.Sponsor:
                     options.SetIcon(BitmapDescriptorFactory.DefaultMarker());
                     break;
                 case GalleRia.Core.VPOIType.Waypoint:
@@ -117,7 +118,7 @@ namespace EvbeRix
                         options.SetIcon(Get2XBitmapFromAsset("marker_waypoint.png"));
                     }
                     break;
-                case GalleRia.Core.VPOIType.BikeShare:
+                case GalleRia.Core.VPOIType.Bikeshare:
                     imageName = "marker_bikeshare.png";
                     if (!string.IsNullOrEmpty(m.Context))
                     {
@@ -131,7 +132,7 @@ namespace EvbeRix
                     }
 					options.SetIcon(Get2XBitmapFromAsset(imageName));
                     break;
-				case GalleRia.Core.VPOIType.Weather:
+				case GalleRia.Core.VPOIType.Wind:
 				{
                     Weather w = GalleRia.Core.Serialization.StringToObject(m.Context, typeof(Weather)) as Weather;
                     if (w != null)
@@ -180,7 +181,7 @@ namespace EvbeRix
 					}
 					break;
 				}
-				case GalleRia.Core.VPOIType.Activity:
+				case GalleRia.Core.VPOIType.Friend:
                  {
                     Uri url = null;
                     var success = false;
@@ -214,7 +215,7 @@ namespace EvbeRix
                     options.SetIcon(Get2XBitmapFromAsset("marker_cluster.png"));
                     options.SetAlpha(0.75f);
                     break;
-                case GalleRia.Core.VPOIType.GalleRiaEvent:
+                case GalleRia.Core.VPOIType.Route:
                 case GalleRia.Core.VPOIType.Notification:
                     switch (m.Context)
                     {

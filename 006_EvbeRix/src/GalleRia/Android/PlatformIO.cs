@@ -163,7 +163,7 @@ namespace GalleRia.Android{
         /// </summary>
         string getFullName(string fileName, FilePersistence persistence)
         {
-            if (persistence != FilePersistence.Absolute)
+            if (persistence != FilePersistence.AbsolutePath)
                 return System.IO.Path.Combine(getDirectorylName(persistence), fileName);
             return fileName;
         }
@@ -175,7 +175,7 @@ namespace GalleRia.Android{
         {
             switch (persistence)
             {
-                case FilePersistence.External: return System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
+                case FilePersistence.Cache: return System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
                 default: return System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
             }
         }
