@@ -276,10 +276,11 @@ namespace GalleRia.Core
             {
                 foreach (string c in gCat)
                 {
-                    // A lookup that fails sets cat back to its default, so the break keeps the
-                    // first match.
+                    // A lookup that fails sets cat to default(Category), which is Food, so it is
+                    // put back to Unknown; the break keeps the first match.
                     if (_google2galleriaMap.TryGetValue(c, out cat))
                         break;
+                    cat = Category.Unknown;
                 }
             }
 

@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Reflection;
+using System.Threading.Tasks;
+using GalleRia.Core;
+using GalleRia.Service;
+using Route = GalleRia.Core.Route;
+using Track = GalleRia.Core.Track;
+using Tour = GalleRia.Core.Tour;
+
+namespace Core.Tests
+{
+    /// <summary>
+    /// Test helper: IPlatformIO over a fresh temp folder (one subfolder per FilePersistence);
+    /// settings are kept as invariant strings in memory.
+    /// </summary>
+    public class FileIO : IPlatformIO, IDisposable
+    {
+        public readonly string Dir = Path.Combine(Path.GetTempPath(), "coretests_" + Guid.NewGuid().ToString("N"));
+        readonly Dictionary<string, string> _settings = new Dictionary<string, string>();
+        public readonly List<string> Errors = new List<string>();
+
+        string PathOf(string name, FilePersistence p)
+        {
+            return p == FilePersistence.AbsolutePath ? name : Path.Combine(Dir, p.ToString(), name);
+        }
+
+        public byte[] ReadFile(string fileName, FilePersistence p)
+        {
+            var path = PathOf(fileName, p);
+            return File.Exists(path) ? File.ReadAllBytes(path) : null;
+        }
+
+        public void WriteFile(string fileName, FilePersistence p, byte[] bytes)
+        {
+            var path = PathOf(fileName, p);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, bytes);
+        }
+
+        public void DeleteFile(string fileName, FilePersistence p)
+        {
+            File.Delete(PathOf(fileName, p));
+        }
+
+        public GalleRia.Core.FileAttributes GetFileAttributes(string fileName, FilePersistence p)
+        {
+            var path = PathOf(fileName, p);
+            return File.Exists(path) ? new GalleRia.Core.FileAttributes { path = path, dateUpdated = File.GetLastWriteTimeUtc(path) } : null;
+        }
+
+        public List<string> ListFiles(FilePersistence p, string prefix)
+        {
+            var dir = PathOf("", p);
+            return Directory.Exists(dir) ? Directory.GetFiles(dir, prefix + "*").Select(Path.GetFileName).ToList() : new List<string>();
+        }
+
+        string Get(string key) { string v; return _settings.TryGetValue(key, out v) ? v : null; }
+        public string GetSettingString(string key) { return Get(key); }
+        public void PutSetting(string key, string value) { _settings[key] = value; }
+        public int GetSettingInt(string key, int defaultValue = 0) { return Get(key) == null ? defaultValue : int.Parse(Get(key), CultureInfo.InvariantCulture); }
+        public void PutSetting(string key, int value) { _settings[key] = value.ToString(CultureInfo.InvariantCulture); }
+        public DateTime GetSettingDate(string key) { return Get(key) == null ? DateTime.MinValue : DateTime.Parse(Get(key), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind); }
+        public void PutSetting(string key, DateTime value) { _settings[key] = value.ToString("o"); }
+        public bool GetSettingBool(string key, bool defaultValue = false) { return Get(key) == null ? defaultValue : bool.Parse(Get(key)); }
+        public void PutSetting(string key, bool value) { _settings[key] = value.ToString(); }
+
+        public string GetBaseAssetUrl() { return new Uri(Dir).AbsoluteUri; }
+        public bool NetworkIsAvailable() { return false; }
+        public string Encrypt(string textToEncrypt, string encryptionPassword) { throw new NotSupportedException(); }
+        public string Decrypt(string encryptedText, string encryptionPassword) { throw new NotSupportedException(); }
+
+        public void Dispose() { if (Directory.Exists(Dir)) Directory.Delete(Dir, true); }
+
+        public void Error(string msg) { Errors.Add(msg); }
+        public void Warn(string msg) { }
+        public void Info(string msg) { }
+    }
+
+    /// <summary>
+    /// Test helper: an IPlatformMap that records what is drawn, keyed by the handle it returns.
+    /// </summary>
+    public class RecordingMap : IPlatformMap
+    {
+        public MapBounds Bounds;
+        public int Zoom = 15, Width = 1000, Height = 1000;
+        public readonly HashSet<string> Drawn = new HashSet<string>();
+
+        public TourBoundsByCorners BoundsBuilder(List<LatLong> points) { return MapCalc.BoundsBuilder(points); }
+        public MapBounds GetCurrentMapBounds(object map) { return Bounds; }
+        public void RemoveMarkerFromPlatformMap(PMarker m) { Drawn.Remove((string)m.PlatformObject); }
+        public void RemoveTrackFromPlatformMap(object o) { Drawn.Remove((string)o); }
+        public void RemoveAreaFromPlatformMap(object o) { Drawn.Remove((string)o); }
+        public object AddTrackToPlatformMap(Track t, object o) { return Add("track:" + t.TrackID); }
+        public object AddAreaToPlatformMap(PArea a, object o) { return Add("area:" + a.MarkerID); }
+        public object AddMarkerToPlatformMap(PMarker m, object o) { return Add(m.MarkerType + ":" + m.MarkerID); }
+        public int GetHeight(object o) { return Height; }
+        public int GetWidth(object o) { return Width; }
+        public int GetZoom(object o) { return Zoom; }
+
+        string Add(string handle) { Drawn.Add(handle); return handle; }
+    }
+
+    /// <summary>
+    /// Test helper: an IClientAsync whose favourite call answers with Status and records the
+    /// action; any other call fails the test.
+    /// </summary>
+    public class FakeClient : DispatchProxy
+    {
+        public ILog Logger;
+        public HttpStatusCode Status = HttpStatusCode.OK;
+        public readonly List<string> Calls = new List<string>();
+
+        public static (IClientAsync, FakeClient) Create(ILog logger)
+        {
+            var client = DispatchProxy.Create<IClientAsync, FakeClient>();
+            var fake = (FakeClient)(object)client;
+            fake.Logger = logger;
+            return (client, fake);
+        }
+
+        protected override object Invoke(MethodInfo method, object[] args)
+        {
+            switch (method.Name)
+            {
+                case "GetLogger":
+                    return Logger;
+                case "AddRemoveFavoriteAsync":
+                    Calls.Add(args[0] + ":" + args[1]);
+                    return Task.FromResult(new HttpResponseMessage(Status));
+                default:
+                    throw new NotSupportedException(method.Name);
+            }
+        }
+    }
+
+    static class Build
+    {
+        /// <summary>
+        /// A track from lat,lng pairs.
+        /// </summary>
+        public static Track Trk(params double[] latLng)
+        {
+            var t = new Track { TrackID = Guid.NewGuid().ToString() };
+            for (int i = 0; i < latLng.Length; i += 2)
+                t.Trackpoints.Add(new Trackpoint(new LatLong(latLng[i], latLng[i + 1])));
+            return t;
+        }
+
+        public static Tour TourOf(params Track[] tracks)
+        {
+            var t = new Tour { TourID = 7, Name = "Southern Tier", HasRoute = true, Route = new Route() };
+            t.Route.Tracks.AddRange(tracks);
+            return t;
+        }
+    }
+}
