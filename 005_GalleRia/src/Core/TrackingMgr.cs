@@ -193,6 +193,7 @@ namespace GalleRia.Core
                         resp.FriendPositions.RemoveAll(x => x.UserID == 0); // remove your own pos
                         _logger.Info(string.Format("TrackingMgr received response with {0} positions", resp.FriendPositions.Count));
                         _cache.ActivePositions.Save(resp);
+                        response = Map2GeoPosting(resp);
                         break;
                     default:
                         break;
@@ -204,8 +205,6 @@ namespace GalleRia.Core
                 response.Status = "Error posting location";
                 return response;
             }
-            // On success the returned response is empty, and the posted result is kept only in
-            // ActivePositions.
             return response;
         }
 
