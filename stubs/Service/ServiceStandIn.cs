@@ -160,23 +160,10 @@ namespace Stubs
                     ab.Sent = true;
                     _store.Feedback.Add(ab);
                     return new Reply(200);
-                case "GET tour":
-                    if (q["tag"] != null)
-                        return new Reply(200, _store.Tours.Where(t => t.Visibility == TourAccessType.Public && t.Tags != null).SelectMany(t => t.Tags)
-                            .Where(g => string.Equals(g.Name, q["tag"], CI)).GroupBy(g => g.Value)
-                            .Select(g => new TagCount { Value = new TagValue { Name = q["tag"], Value = g.Key }, Count = g.Count() }).ToList());
-                    if (q["ParentTourID"] != null)
-                        return new Reply(200, _store.Tours.Where(t => t.Parent_TourID == int.Parse(q["ParentTourID"]) && CanSee(t, user, t.Visibility))
-                            .Select(t => new LinkedTrip { TourID = t.TourID, Name = t.Name, StartDate = t.StartDate, Visibility = t.Visibility }).ToList());
-                    return new Reply(200, GetTour(int.Parse(q["id"]), bool.Parse(q["IncludeRoute"] ?? "false"), q["updatedSince"], user));
-                case "POST tour/search":
-                    var tq = Body<TourQuery>(req);
-                    return tq.MyFavoritesOnly && user == null ? new Reply(401) : new Reply(200, Search(tq, user));
-                case "GET tiles":
-                    var tt = FindTour(id);
-                    if (tt == null || !CanSee(tt, user, tt.RouteVisibility))
-                        return new Reply(404);
-                    return new Reply(200, TileSets(tt).Select(p => new TourTileZip { Url = string.Format("{0}tiles/{1}/{2}.zip", baseUrl, id, p.Key), Length = Zip(p.Key, p.Value).Length, Updated = tt.Updated_on }).ToList());
+                case "GET tour" when q["tag"] != null:
+                    return new Reply(200, _store.Tours.Where(t => t.Visibility == TourAccessType.Public && t.Tags != null).SelectMany(t => t.Tags)
+                        .Where(g => string.Equals(g.Name, q["tag"], CI)).GroupBy(g => g.Value)
+                        .Select(g => new TagCount { Value = new TagValue { Name = q["tag"], Value = g.Key }, Count = g.Count() }).ToList());
                 case "GET poi":
                     POIType pt = (POIType)Enum.Parse(typeof(POIType), q["POIType"], true);
                     return new Reply(200, _store.POIs.Where(p => p.Typ == pt && (q["NELat"] == null ||
@@ -185,6 +172,28 @@ namespace Stubs
                     return new Reply(200, _store.BikeShares);
                 case "GET bikeshare/city":
                     return new Reply(200, _store.POIs.Where(p => p.Typ == POIType.Bikeshare && p.Tags != null && p.Tags.Exists(g => g.n == "city" && string.Equals(g.v, s[4], CI))).ToList());
+                case "GET admin/settings":
+                    string val;
+                    return s.Length > 4 && _store.Settings.TryGetValue(s[4], out val) ? new Reply(200, val) : new Reply(404);
+            }
+
+            // every call below is one the client sends with its ticket, and needs a signed-in user
+            if (user == null)
+                return new Reply(401);
+            switch (call)
+            {
+                case "GET tour":
+                    if (q["ParentTourID"] != null)
+                        return new Reply(200, _store.Tours.Where(t => t.Parent_TourID == int.Parse(q["ParentTourID"]) && CanSee(t, user, t.Visibility))
+                            .Select(t => new LinkedTrip { TourID = t.TourID, Name = t.Name, StartDate = t.StartDate, Visibility = t.Visibility }).ToList());
+                    return new Reply(200, GetTour(int.Parse(q["id"]), bool.Parse(q["IncludeRoute"] ?? "false"), q["updatedSince"], user));
+                case "POST tour/search":
+                    return new Reply(200, Search(Body<TourQuery>(req), user));
+                case "GET tiles":
+                    var tt = FindTour(id);
+                    if (tt == null || !CanSee(tt, user, tt.RouteVisibility))
+                        return new Reply(404);
+                    return new Reply(200, TileSets(tt).Select(p => new TourTileZip { Url = string.Format("{0}tiles/{1}/{2}.zip", baseUrl, id, p.Key), Length = Zip(p.Key, p.Value).Length, Updated = tt.Updated_on }).ToList());
                 case "GET weather":
                     var wt = FindTour(id);
                     if (wt == null)
@@ -194,16 +203,6 @@ namespace Stubs
                     return new Reply(200, new CurrentWeather { updatedOn = DateTime.UtcNow, weather = _store.Weather.Where(w => near.Any(p => Meters(p, w.location) < 100000)).ToList() });
                 case "GET hazards":
                     return new Reply(200, new Hazards { HazardProviderData = _store.Hazards, UpdatedOn = _store.Hazards.Max(h => h.UpdatedOn) });
-                case "GET admin/settings":
-                    string val;
-                    return s.Length > 4 && _store.Settings.TryGetValue(s[4], out val) ? new Reply(200, val) : new Reply(404);
-            }
-
-            // every call below needs a signed-in user
-            if (user == null)
-                return new Reply(401);
-            switch (call)
-            {
                 case "GET profile":
                     if (q["partial"] != null)
                         return new Reply(200, _store.Users.Where(u => Has(u.Name, q["partial"]) && (u.Privacy == ProfilePrivacyType.Public || u == user || IsFriend(user.UserID, u.UserID)))
@@ -484,7 +483,7 @@ namespace Stubs
                     && (!groups.Contains(true) || (int)t.GroupType < groups.Length && groups[(int)t.GroupType])
                     && (string.IsNullOrEmpty(q.Tags) || t.Tags != null && q.Tags.Split(',').Any(p => t.Tags.Exists(g => Like(g.Name, p.Trim()))))
                     && Has(t.Name, q.Name) && Has(t.Name + " " + t.Descr, q.Keyword) && Has(t.City, q.Near_City)
-                    && (!q.MyToursOnly || u != null && t.Owner_UserID == u.UserID)
+                    && (!q.MyToursOnly || t.Owner_UserID == u.UserID)
                     && (q.Owner_UserID == 0 || t.Owner_UserID == q.Owner_UserID)
                     && (!q.MyFavoritesOnly || Favorites(u.UserID).Contains(t.TourID)))
                 .Select(t =>
