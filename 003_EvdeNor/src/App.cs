@@ -44,16 +44,16 @@ namespace EvdeNor
         {
             List<FeatureName> disabled = new List<FeatureName>();
             disabled.Add(FeatureName.GroupTourView);
-            disabled.Add(FeatureName.TourDetails);
+            disabled.Add(FeatureName.TourDetail);
             disabled.Add(FeatureName.LibraryDevelopment);
             disabled.Add(FeatureName.CategoryFillter);
             disabled.Add(FeatureName.TrackLogDetail);
-            disabled.Add(FeatureName.Wind);
+            disabled.Add(FeatureName.MapSearch_Wind);
             disabled.Add(FeatureName.ClimbingDetails);
             disabled.Add(FeatureName.AnimateIntroFeature);
             disabled.Add(FeatureName.AlertsMap);
             disabled.Add(FeatureName.DownloadMap);
-            disabled.Add(FeatureName.MapFilterTown);
+            disabled.Add(FeatureName.MapSearch_Town);
             disabled.Add(FeatureName.UploadOffline);
             disabled.Add(FeatureName.UploadTrackLogs);
             disabled.Add(FeatureName.CreateNewRouteOption);
@@ -66,8 +66,8 @@ namespace EvdeNor
         private static Dictionary<FeatureName, string> RenamedFeatures(string welcomeMsg)
         {
             Dictionary<FeatureName, string> renamed = new Dictionary<FeatureName, string>();
-            renamed.Add(FeatureName.DownloadedTours, "Downloaded Routes");
-            renamed.Add(FeatureName.SearchForGroupTours, "Online Catalog");
+            renamed.Add(FeatureName.Downloaded, "Downloaded Routes");
+            renamed.Add(FeatureName.Tours, "Online Catalog");
             renamed.Add(FeatureName.TourDownloadStatus, "Offline Maps");
             // DownloadMap is also in the disabled list, so this label is never shown by
             // SetupFeatures.
@@ -75,7 +75,7 @@ namespace EvdeNor
             renamed.Add(FeatureName.About, "About this App");
             renamed.Add(FeatureName.MapUpdate, "Map Updates");
             // The Welcome label is whatever the caller passes in, including null or empty.
-            renamed.Add(FeatureName.Welcome, welcomeMsg);
+            renamed.Add(FeatureName.TermsAndConditionsMessage, welcomeMsg);
             return renamed;
         }
 
@@ -86,7 +86,7 @@ namespace EvdeNor
         {
             Dictionary<FeatureName, string> icons = new Dictionary<FeatureName, string>();
             icons.Add(FeatureName.NavigatedView, "tourlistdownloaded.png");
-            icons.Add(FeatureName.SearchForGroupTours, "menucatalog.png");
+            icons.Add(FeatureName.Tours, "menucatalog.png");
             icons.Add(FeatureName.TourDownloadStatus , "menuoffline.png");
             icons.Add(FeatureName.MapUpdate, "menumapupdate.png");
             return icons;

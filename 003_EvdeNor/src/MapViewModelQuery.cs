@@ -5,6 +5,8 @@ namespace EvdeNor
     using GalleRia.Service;
     using System.Text;
     using System.Threading.Tasks;
+    using TourResults = GalleRia.Core.TourResults;
+    using Tour = GalleRia.Core.Tour;
 
     public class MapViewModelQuery : GalleRia.UI.MapViewModelQuery
     {
@@ -35,7 +37,7 @@ namespace EvdeNor
             int tourId;
             foreach (PMarker marker in vMap.Markers)
             {
-                if (marker.MarkerType == VPOIType.Tour && int.TryParse(marker.MarkerID, out tourId))
+                if (marker.MarkerType == VPOIType.Route && int.TryParse(marker.MarkerID, out tourId))
                 {
                     cachedTours.Add(tourId);
                 }
@@ -70,7 +72,7 @@ namespace EvdeNor
                 Near_Lat = c.Lat,
                 Near_Lng = c.Lng,
                 PageSize = 20,
-                TourDetail = TourDetail.Limited,
+                TourDetail = TourDetail.Minimal,
                 CachedTours = (cachedTours.Count > 0 ? cachedTours : null),
                 IncludeGroupTypeLocal = true,
                 IncludeGroupTypeTour = false,

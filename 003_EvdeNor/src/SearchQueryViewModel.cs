@@ -6,6 +6,8 @@ namespace EvdeNor
     using GalleRia.UI;
     using System;
     using System.Linq;
+    using Position = GalleRia.Core.Position;
+    using Tour = GalleRia.Core.Tour;
 
     public sealed class SearchQueryViewModel : GalleRia.UI.SearchQueryViewModel
     {
@@ -35,9 +37,9 @@ namespace EvdeNor
             Food = Global.Layers.SearchQuery.Categories.Contains(Category.Food);
             Lodging = Global.Layers.SearchQuery.Categories.Contains(Category.Lodging);
             Camping = Global.Layers.SearchQuery.Categories.Contains(Category.Camping);
-            Attractions = Global.Layers.SearchQuery.Categories.Contains(Category.Sight);
-            Bikeshop = Global.Layers.SearchQuery.Categories.Contains(Category.BikeSupport);
-            Town = Global.Layers.SearchQuery.Categories.Contains(Category.Settlement);
+            Attractions = Global.Layers.SearchQuery.Categories.Contains(Category.Attractions);
+            Bikeshop = Global.Layers.SearchQuery.Categories.Contains(Category.BikeShop);
+            Town = Global.Layers.SearchQuery.Categories.Contains(Category.Town);
             Words = Global.Layers.SearchQuery.Words;
         }
 
@@ -51,13 +53,13 @@ namespace EvdeNor
 
             // tour needs to hit local cache for tour pois
             if (Global.Cache.ActiveTour.Get(true).TourID != new Tour().TourID && 
-                Words.Length > 0 | Food | Lodging | Camping | Attractions | Bikeshop | Global.Features.IsEnabled(FeatureName.MapFilterTown))
+                Words.Length > 0 | Food | Lodging | Camping | Attractions | Bikeshop | Global.Features.IsEnabled(FeatureName.MapSearch_Town))
             {
                 return true;
             }
             // no cache so goes to online service
             if (_searchMgr.GetClient().UsingNetwork() && 
-                Words.Length > 0 | Food | Lodging | Camping | Attractions | Bikeshop | Global.Features.IsEnabled(FeatureName.MapFilterTown))
+                Words.Length > 0 | Food | Lodging | Camping | Attractions | Bikeshop | Global.Features.IsEnabled(FeatureName.MapSearch_Town))
             {
                 return true;
             }
@@ -78,7 +80,7 @@ namespace EvdeNor
             merged.Categories = localQuery?.Categories;
             
             // Old Cue entries are removed first so repeated merges do not duplicate waypoints.
-            merged.Places.RemoveAll(x => x.POIType == VPOIType.Cue);
+            merged.Places.RemoveAll(x => x.POIType == VPOIType.Waypoint);
 
             // With no active route, results keep only the non-Cue places and the current
             // categories.
@@ -101,15 +103,15 @@ namespace EvdeNor
                     // tagged LS and listing that subcategory.
                     if ((searchCategory == Category.Food && localQuery.Categories.Contains(Category.Food)) ||
                         (searchCategory == Category.Lodging && localQuery.Categories.Contains(Category.Lodging)) ||
-                        (searchCategory == Category.Settlement && localQuery.Categories.Contains(Category.Settlement)) ||
-                        (searchCategory == Category.Sight && localQuery.Categories.Contains(Category.Sight)) ||
+                        (searchCategory == Category.Town && localQuery.Categories.Contains(Category.Town)) ||
+                        (searchCategory == Category.Attractions && localQuery.Categories.Contains(Category.Attractions)) ||
                         (searchCategory == Category.Camping && localQuery.Categories.Contains(Category.Camping)) ||
-                        (searchCategory == Category.BikeSupport && localQuery.Categories.Contains(Category.BikeSupport)) ||
+                        (searchCategory == Category.BikeShop && localQuery.Categories.Contains(Category.BikeShop)) ||
                         ((localQuery.Categories.Contains(Category.Food) || localQuery.Categories.Contains(Category.Lodging))
-                        && searchCategory == Category.Settlement && context.Tags.Contains("AS")) ||
-                        (localQuery.Categories.Contains(Category.Food) && searchCategory == Category.Settlement
+                        && searchCategory == Category.Town && context.Tags.Contains("AS")) ||
+                        (localQuery.Categories.Contains(Category.Food) && searchCategory == Category.Town
                         && context.Tags.Contains("LS") && context.Subcategories.Contains(Category.Food)) ||
-                        (localQuery.Categories.Contains(Category.Lodging) && searchCategory == Category.Settlement
+                        (localQuery.Categories.Contains(Category.Lodging) && searchCategory == Category.Town
                         && context.Tags.Contains("LS") && context.Subcategories.Contains(Category.Lodging)))
                     {
                         addStaticPOI = true;
@@ -127,7 +129,7 @@ namespace EvdeNor
                             Title = w.Title,
                             Nearby = w.Nearby,
                             Context = w.Sym,
-                            POIType = VPOIType.Cue
+                            POIType = VPOIType.Waypoint
                         });
                     }
                 }

@@ -11,6 +11,7 @@ using GalleRia;
 using Xamarin.Forms;
 
 using Tour = GalleRia.Core.Tour;
+using TourResults = GalleRia.Core.TourResults;
 
 
 namespace EvdeNor
@@ -155,7 +156,7 @@ namespace EvdeNor
 					t.ListPreviewURL = !String.IsNullOrEmpty(t.MapPreviewURL) ? new Uri(Urls.MakeThumbnailPreviewUrl(t.MapPreviewURL)) : new Uri("http://www.routeguide.example/images/noroute_150t.jpg");
 				}
 
-                if (Global.Features.IsEnabled(FeatureName.map_download_b) && purchaseMgr.IsPurchased(Tours[i])) {
+                if (Global.Features.IsEnabled(FeatureName.InAppPurchasing) && purchaseMgr.IsPurchased(Tours[i])) {
                     // Builds on the ListPreviewURL chosen just above, so this step must stay after
                     // it.
                     t.ListPreviewURL = new Uri(Urls.MakePurchasedPreviewUrl(Tours[i].ListPreviewURL.AbsoluteUri));
@@ -179,8 +180,8 @@ namespace EvdeNor
                 IncludeGroupTypeTour = false,
                 IncludeGroupTypeLocal = true
             };
-            this.queryPurchased = item.Name == FeatureName.filter_purchased;
-            this.queryDownloaded = item.Name == FeatureName.filter_downloaded;
+            this.queryPurchased = item.Name == FeatureName.Purchased;
+            this.queryDownloaded = item.Name == FeatureName.Downloaded;
             this.UpdateTourQuery();
         }
 

@@ -19,9 +19,9 @@ namespace EvdeNor
             _client = client;
             _cache = cache;
 
-			FeatureUtil.AddMenuListItem(Items, FeatureName.filter_all_lorrolio, Require.isSignedIn);
-            FeatureUtil.AddMenuListItem(Items, FeatureName.filter_purchased, Require.none);
-			FeatureUtil.AddMenuListItem(Items, FeatureName.filter_downloaded, Require.none);
+			FeatureUtil.AddMenuListItem(Items, FeatureName.filter_all_lorrolio, Require.Authentication);
+            FeatureUtil.AddMenuListItem(Items, FeatureName.Purchased, Require.None);
+			FeatureUtil.AddMenuListItem(Items, FeatureName.Downloaded, Require.None);
         }
     }
 }

@@ -7,6 +7,7 @@ using GalleRia.DAL;
 using GalleRia.Core;
 using GalleRia.Service;
 using GalleRia.Core.Search;
+using GalleRia.UI;
 using GalleRia;
 
 using Xamarin.Forms;
@@ -104,7 +105,7 @@ namespace EvdeNor
                 bool isUpdated = await CheckForUpdate(cachedTour.TourID, false);
 
                 // Check for tour route-with-points update
-                if (!Global.Features.IsEnabled(FeatureName.map_download_b)
+                if (!Global.Features.IsEnabled(FeatureName.InAppPurchasing)
 					            || _purchaseMgr.IsPurchased(cachedTour)) {
 					bool updated = await CheckForUpdate(cachedTour.TourID, true);
 					isUpdated = isUpdated || updated;
@@ -170,7 +171,7 @@ namespace EvdeNor
 				foreach (GalleRia.Core.Track eachTrk in t.Route.Tracks) {
 					// Any track whose title contains "main" in any case becomes the main track;
 					// all others are navigation tracks.
-					eachTrk.TrackType = eachTrk.Title.ToLower().Contains("main") ? TrackType.track_main : TrackType.track_nav;
+					eachTrk.TrackType = eachTrk.Title.ToLower().Contains("main") ? TrackType.Main : TrackType.Alternate;
 				}
 			}
 
@@ -184,35 +185,35 @@ namespace EvdeNor
 					string[] tags = w.Title.Split('-')[0].Split(new string[]{"/", ","}, StringSplitOptions.None);
 					for (int i = 0; i < tags.Length; i++) {
 
-						// Codes not listed keep Category.none but are still recorded as tags.
-						Category c = Category.none;
+						// Codes not listed keep Category.Unknown but are still recorded as tags.
+						Category c = Category.Unknown;
 						switch (tags[i])  {
 							case "HOS": case "?HOS":
 							case "M":   case "?M":
 							case "B&B": case "?B&B":
 							case "COL": case "?COL":
-								c = Category.lodging;
+								c = Category.Lodging;
 								break;
 							case "CG":  case "?CG":
 							case "COC": case "?COC":
-								c = Category.campground;
+								c = Category.Camping;
 								break;
 							case "POI": case "?POI":
 							case "LIB": case "?LIB":
-								c = Category.poi;
+								c = Category.Attractions;
 								break;
 							case "BS":  case "?BS":
-								c = Category.store;
+								c = Category.BikeShop;
 								break;
 							case "NS" :
 							case "LS" :
 							case "AS" :
-								c = Category.other;
+								c = Category.Town;
 								break;
 							case "G":  case "?G":
 							case "CS": case "?CS":
 							case "R":  case "?R":
-								c = Category.service;
+								c = Category.Food;
 								break;
 						}
 
@@ -249,7 +250,7 @@ namespace EvdeNor
 					// A Navaid symbol overrides the category with other.
 					if (isOther) {
 						AddUniqueTag(fpc.Tags, fpc.PrimarySubTag);
-						fpc.GalleRiaCategory = Category.other;
+						fpc.GalleRiaCategory = Category.Town;
 					}
 
 					fpc.Nearby = w.Nearby;

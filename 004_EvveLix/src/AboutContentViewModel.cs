@@ -19,11 +19,11 @@ namespace EvveLix
 		{
 			switch (_topic) 
 			{
-				case FeatureName.UsingTheApp:
+				case FeatureName.Using:
 					return LoadHtmlLocal ("EvveLix.Content.usingtheapp.html");
-				case FeatureName.SouthernTier:
+				case FeatureName.AboutExtra1:
 					return await base.LoadHtmlRemote (string.Format ("{0}apps/{1}", Global.WebURL, "st.html"));
-				case FeatureName.Updates:
+				case FeatureName.MapUpdate:
 					return await base.LoadHtmlRemote (string.Format ("{0}apps/{1}", Global.WebURL, "mapupdates.html"));
 				default:
 					return "";

@@ -8,7 +8,6 @@ using GalleRia.UI;
 using GalleRia.DAL;
 using GalleRia.Service;
 using EvdeNor;
-using Contracts;
 using Geolocator.Plugin;
 using Geolocator.Plugin.Abstractions;
 

@@ -25,7 +25,8 @@ namespace GalleRia.Core
         Purchased, PurchaseCanceled,
         ToggleAds,
         FinishedLaunch,
-        UpdateMap
+        UpdateMap,
+        TourDataUpdated
     }
 
     /// <summary>

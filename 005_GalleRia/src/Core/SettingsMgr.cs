@@ -34,7 +34,12 @@ namespace GalleRia.Core
 		Purchased, Refresh, InAppPurchasing, AdSupported,
 		ForceLogin,TermsAndConditionsMessage,
 		CheckForUpdates,
-		OpenCycleMapTransportLayer
+		OpenCycleMapTransportLayer,
+		GroupTourView,LibraryDevelopment,CategoryFillter,TrackLogDetail,ClimbingDetails,AnimateIntroFeature,
+		AlertsMap,DownloadMap,UploadOffline,UploadTrackLogs,CreateNewRouteOption,
+		MapUpdate,TourDownloadStatus,NavigatedView,filter_all_lorrolio,
+		MapLegendBikeShop,MapLegendCampGround,MapLegendFoodGrocer,MapLegendLodging,MapLegendTown,MapLegendOther,
+		MapLegendWind,MapLegendWeather,MapLegendStartMarker,MapLegendMountainPass,MapLegendMountíanFerry
 	}
 
     /// <summary>
