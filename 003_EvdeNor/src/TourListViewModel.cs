@@ -69,10 +69,11 @@ namespace EvdeNor
                 }
 
                 // Sort by order tag
-                SortedSet<Tour> sorted = new SortedSet<Tour>(new ByOrder());
+                List<Tour> sorted = new List<Tour>();
                 foreach (Tour t in res.Results) {
                     sorted.Add(t);
                 }
+                sorted.Sort(new ByOrder());
 
                 Tours.Clear();
                 foreach (Tour t in sorted) {

@@ -16,13 +16,16 @@ namespace Xamarin.Forms.Platform.Android
 {
     public static class FormsStandIn
     {
+        static bool _installed;
+
         /// <summary>
         /// Makes Xamarin.Forms usable here; installing again changes nothing.
         /// </summary>
         public static void Install()
         {
-            if (Device.PlatformServices is PlatformServices)
+            if (_installed)
                 return;
+            _installed = true;
             Device.PlatformServices = new PlatformServices();
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();

@@ -66,6 +66,7 @@ namespace GalleRia.Core
                 new Feature(FeatureName.Tracking, "Live Tracking", "livetracking.png"),
                 new Feature(FeatureName.Map, "Home", "home.png"),
                 new Feature(FeatureName.MapSearch, "Search", "search.png"),
+                new Feature(FeatureName.MapLegend, "Map Legend", ""),
                 new Feature(FeatureName.Tours, "Routes", "routes.png"),
                 new Feature(FeatureName.PostBlog, "Post", "blog.png"),
                 new Feature(FeatureName.TourDetail, "Tour Info", "info.png"),
