@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using GalleRia.Core;
+using Stubs;
 using Xamarin.Forms.Platform.Android;
 using XLabs.Ioc;
 using Xunit;
@@ -105,21 +106,33 @@ namespace App.Tests
         public readonly FileIO IO = new FileIO();
         public readonly EvveLix.App App;
 
-        public AppHost(bool online = false, string serviceURL = null, string webURL = null, string user = "", string password = "")
+        public readonly ServiceStandIn Server;
+
+        /// <summary>
+        /// Served, the app is online and every host setting points at a fresh service stand-in.
+        /// </summary>
+        public AppHost(bool served = false, string user = "", string password = "")
         {
             FormsStandIn.Install();
-            IO.Online = online;
-            if (serviceURL != null)
-                IO.PutSetting(SettingKey.serviceURL.ToString(), serviceURL);
-            if (webURL != null)
-                IO.PutSetting(SettingKey.webURL.ToString(), webURL);
+            IO.Online = served;
+            if (served)
+            {
+                Server = new ServiceStandIn(ServiceStandIn.FreePort());
+                Server.Start();
+                foreach (var key in new[] { SettingKey.serviceURL, SettingKey.webURL, SettingKey.searchURL, SettingKey.tileURL })
+                    IO.PutSetting(key.ToString(), Server.BaseUrl);
+            }
             var container = new SimpleContainer();
             container.Register<IPlatformIO>(IO).Register<ILog>(IO).Register<IPlatformApps>(new NoPurchases());
             Resolver.SetResolver(container.GetResolver());
-            App = new EvveLix.App(new PackageDef { Name = "com.example.evvelix", MajorVersion = "1.0", MinorVersion = "1" },
+            App = new EvveLix.App(new PackageDef { Name = "com.example.evvelix", Prefix = "evvelix", MajorVersion = "1.0", MinorVersion = "1" },
                 new Keys { u = user, p = password });
         }
 
-        public void Dispose() { IO.Dispose(); }
+        public void Dispose()
+        {
+            Server?.Stop();
+            IO.Dispose();
+        }
     }
 }

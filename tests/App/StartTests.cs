@@ -8,9 +8,22 @@ namespace App.Tests
 {
     public class StartTests
     {
-        [Fact(Skip = "needs the service stand-in (stubs/Service) from main")]
+        [Fact]
         public void AppStartsSignedInWithItsMenu()
         {
+            using (var host = new AppHost(served: true, user: "rider@tourplatform.example", password: "southern-tier"))
+            {
+                Assert.Equal("rider@tourplatform.example", Global.Cache.ActiveUser.Get(true).profile.Email);
+                Assert.Equal(Global.Cache.ActiveUser.Get(true).aspxAuthTicket, Global.GetClient(true).GetAspxAuthTicket());
+
+                var root = (RootPage)((NavigationPage)host.App.MainPage).CurrentPage;
+                var shown = ((StackLayout)root.Content).Children;
+                Assert.Equal("A new version of EvveLix with updated Southern Tier maps is available.", ((Label)shown[0]).Text);
+                var menu = ((ListView)shown[1]).ItemsSource.Cast<MenuListItem>().ToList();
+                Assert.Equal(new[] { "Home", "Online Catalog", "Search", "Post", "Live Tracking", "Offline Maps", "Map Legend", "About this App" },
+                             menu.Select(i => i.Text));
+                Assert.All(menu, i => Assert.True(i.IsEnabled));   // Post and Live Tracking need the sign-in
+            }
         }
 
         [Theory]

@@ -197,12 +197,12 @@ namespace App.Tests
         }
 
         [Theory]
-        [InlineData(FeatureName.Using, "<h1>Using EvveLix</h1>")]
-        [InlineData(FeatureName.MapUpdate, "")]    // offline: no page
-        [InlineData(FeatureName.Privacy, "")]      // not a topic here
+        [InlineData(FeatureName.Using, "<h1>Using EvveLix</h1>")]         // ships in the app
+        [InlineData(FeatureName.MapUpdate, "Map updates by section:")]    // from the web
+        [InlineData(FeatureName.Privacy, "")]                             // not a topic here
         public async Task AboutTopicsLoadTheirPage(FeatureName topic, string expected)
         {
-            using (var host = new AppHost())
+            using (var host = new AppHost(served: true))
             {
                 string html = await new EvveLix.AboutContentViewModel(new MenuListItem { Name = topic }).LoadHtml();
 

@@ -79,8 +79,8 @@ namespace GalleRia.UI
             {
                 if (!_client.UsingNetwork())
                     return new UpgradeMessage();
-                // The admin setting named after the package holds the message as JSON.
-                string setting = Task.Run(() => _client.GetSetting(config.Package.Name)).Result;
+                // The admin setting UpgradeMessage_<package prefix> holds the message as JSON.
+                string setting = Task.Run(() => _client.GetSetting("UpgradeMessage_" + config.Package.Prefix)).Result;
                 return (UpgradeMessage)Serialization.StringToObject(setting ?? "", typeof(UpgradeMessage)) ?? new UpgradeMessage();
             }
             catch (Exception ex)
