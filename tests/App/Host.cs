@@ -103,7 +103,7 @@ namespace App.Tests
     /// </summary>
     public sealed class AppHost : IDisposable
     {
-        public readonly FileIO IO = new FileIO();
+        public readonly FileIO IO;
         public readonly EvveLix.App App;
 
         public readonly ServiceStandIn Server;
@@ -111,8 +111,9 @@ namespace App.Tests
         /// <summary>
         /// Served, the app is online and every host setting points at a fresh service stand-in.
         /// </summary>
-        public AppHost(bool served = false, string user = "", string password = "")
+        public AppHost(bool served = false, string user = "", string password = "", FileIO io = null, string version = "1.0")
         {
+            IO = io ?? new FileIO();
             FormsStandIn.Install();
             IO.Online = served;
             if (served)
@@ -125,7 +126,7 @@ namespace App.Tests
             var container = new SimpleContainer();
             container.Register<IPlatformIO>(IO).Register<ILog>(IO).Register<IPlatformApps>(new NoPurchases());
             Resolver.SetResolver(container.GetResolver());
-            App = new EvveLix.App(new PackageDef { Name = "com.example.evvelix", Prefix = "evvelix", MajorVersion = "1.0", MinorVersion = "1" },
+            App = new EvveLix.App(new PackageDef { Name = "example.tourplatform.evvelix", Prefix = "example.tourplatform", MajorVersion = version, MinorVersion = "1" },
                 new Keys { u = user, p = password });
         }
 

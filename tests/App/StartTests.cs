@@ -27,6 +27,20 @@ namespace App.Tests
         }
 
         [Theory]
+        [InlineData("1.0", true)]    // same version: the rider's choice stays
+        [InlineData("1.1", false)]   // first start of a new version: the app's choice
+        public void RouteChoicesForTheMapResetOnlyOnANewVersion(string nextVersion, bool kept)
+        {
+            var first = new AppHost();
+            var settings = Global.Cache.ActiveSettings.Get();
+            settings.showAdventureRoutesOnMap = true;
+            Global.Cache.ActiveSettings.Save(settings);
+
+            using (new AppHost(io: first.IO, version: nextVersion))
+                Assert.Equal(kept, Global.Cache.ActiveSettings.Get().showAdventureRoutesOnMap);
+        }
+
+        [Theory]
         [InlineData(FeatureName.TourDetail, false, null, null)]
         [InlineData(FeatureName.MapSearch_Town, false, null, null)]
         [InlineData(FeatureName.DownloadMap, false, null, null)]     // renamed too, still left out

@@ -79,8 +79,10 @@ namespace GalleRia.UI
             {
                 if (!_client.UsingNetwork())
                     return new UpgradeMessage();
-                // The admin setting UpgradeMessage_<package prefix> holds the message as JSON.
-                string setting = Task.Run(() => _client.GetSetting("UpgradeMessage_" + config.Package.Prefix)).Result;
+                // The admin setting UpgradeMessage_<app> holds the message as JSON, where <app> is the
+                // last part of the package name (example.tourplatform.evvelix gives evvelix).
+                string app = config.Package.Name.Substring(config.Package.Name.LastIndexOf('.') + 1);
+                string setting = Task.Run(() => _client.GetSetting("UpgradeMessage_" + app)).Result;
                 return (UpgradeMessage)Serialization.StringToObject(setting ?? "", typeof(UpgradeMessage)) ?? new UpgradeMessage();
             }
             catch (Exception ex)
