@@ -35,7 +35,7 @@ namespace Xamarin.Forms
         public static void Init(Context activity, Bundle bundle)
         {
             Context = activity;
-            // TODO: FormsStandIn.Install(); once stubs/Forms (branch ui) is in main, with its project reference.
+            FormsStandIn.Install();
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
         }
     }
