@@ -70,7 +70,7 @@ namespace EvbeRix
                 AppStoreID = Resources.GetString(Resource.String.package),
                 GooglePlayStoreLicenseKey = Resources.GetString(Resource.String.googleplaystorelicensekey),
                 OpenCycleMapLicenseKey = Resources.GetString(Resource.String.opencyclemaplicensekey),
-                u = "YOUR_ENCRYPTED_USER", p = "YOUR_ENCRYPTED_PASSWORD"
+                u = "U8/Z0duo4tOLDBwVLwp2I0akgZRqd/meXfGHQSvy9Pc=", p = "amLh365NLP7/aUCGeXNkKw=="
             };
 
             LoadApplication(new EvveLix.App(def, keys));
