@@ -25,6 +25,10 @@ namespace GalleRia.UI
         /// Of the type the app gave OverrideFactory.SetTourMgr.
         /// </summary>
         public static ITourMgr TourMgr;
+        /// <summary>
+        /// The app's view-model types; the screens make their view models through it.
+        /// </summary>
+        public static OverrideFactory VMOverrides;
 
         static ClientAsync _client;
 
@@ -46,6 +50,7 @@ namespace GalleRia.UI
             Logger = log;
             Keys = config.Keys;
             Styles.Definition = config.Styles;
+            VMOverrides = config.VMOverrides;
 
             FeatureMgr featureMgr = new FeatureMgr(config.Features);
             featureMgr.LoadStrings();

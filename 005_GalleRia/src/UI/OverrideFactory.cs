@@ -28,6 +28,16 @@ namespace GalleRia.UI
             _types[name] = type;
         }
 
+        /// <summary>
+        /// Makes a screen's view model: the app's type for the name, else the library's own T; the
+        /// arguments go to the type's constructor.
+        /// </summary>
+        public T Create<T>(OverrideName name, params object[] args)
+        {
+            Type type;
+            return (T)Activator.CreateInstance(_types.TryGetValue(name, out type) ? type : typeof(T), args);
+        }
+
         public void SetTourMgr(Type type)
         {
             _tourMgr = type;

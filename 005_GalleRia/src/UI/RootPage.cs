@@ -1,20 +1,25 @@
+using System.Threading.Tasks;
 using GalleRia.Core;
 using Xamarin.Forms;
 
 namespace GalleRia.UI
 {
     /// <summary>
-    /// The start of the UI: the menu of the enabled features that have a screen.
+    /// The start of the UI: the menu of the enabled features that have a screen; choosing one
+    /// opens its screen.
     /// </summary>
-    public class RootPage : ContentPage
+    public class RootPage : ScreenPage
     {
+        /// <summary>
+        /// Where the home map last looked; the search looks around its centre.
+        /// </summary>
+        public MapState MapState { get; set; }
+
         /// <summary>
         /// A non-empty upgrade message shows above the menu.
         /// </summary>
         public RootPage(string upgradeMessage)
         {
-            Title = "Menu";
-
             MenuListViewModel menu = new MenuListViewModel();
             FeatureUtil.AddMenuListItem(menu.Items, FeatureName.Map, Require.None);
             FeatureUtil.AddMenuListItem(menu.Items, FeatureName.Tours, Require.None);
@@ -25,16 +30,47 @@ namespace GalleRia.UI
             FeatureUtil.AddMenuListItem(menu.Items, FeatureName.MapLegend, Require.None);
             FeatureUtil.AddMenuListItem(menu.Items, FeatureName.About, Require.None);
 
-            DataTemplate row = new DataTemplate(typeof(ImageCell));
-            row.SetBinding(TextCell.TextProperty, "Text");
-            row.SetBinding(ImageCell.ImageSourceProperty, "Icon");
-            row.SetBinding(Cell.IsEnabledProperty, "IsEnabled");
+            Show("Menu", string.IsNullOrEmpty(upgradeMessage) ? null : new Label { Text = upgradeMessage }, MenuView(menu.Items, Open));
+        }
 
-            StackLayout layout = new StackLayout();
-            if (!string.IsNullOrEmpty(upgradeMessage))
-                layout.Children.Add(new Label { Text = upgradeMessage });
-            layout.Children.Add(new ListView { ItemsSource = menu.Items, ItemTemplate = row });
-            Content = layout;
+        Task Open(MenuListItem item)
+        {
+            Page page;
+            switch (item.Name)
+            {
+                case FeatureName.Map:
+                    return ShowMap();
+                case FeatureName.Tours:
+                    page = new TourMenuPage(this, item.Text);
+                    break;
+                case FeatureName.MapSearch:
+                    page = new SearchPage(this, item.Text);
+                    break;
+                case FeatureName.PostBlog:
+                    page = new PostPage(item.Text);
+                    break;
+                case FeatureName.Tracking:
+                    page = new TrackingPage(item.Text);
+                    break;
+                case FeatureName.TourDownloadStatus:
+                    page = new OfflinePage(item.Text);
+                    break;
+                case FeatureName.MapLegend:
+                    page = new LegendPage(item.Text);
+                    break;
+                default:
+                    page = new AboutPage(item.Text);
+                    break;
+            }
+            return Navigation.PushAsync(page);
+        }
+
+        /// <summary>
+        /// Opens the home map, showing the active tour.
+        /// </summary>
+        public Task ShowMap()
+        {
+            return Navigation.PushAsync(new MapPage(this, Global.Features.Get(FeatureName.Map).Text));
         }
     }
 }
