@@ -19,9 +19,9 @@ namespace App.Tests
                 var root = (RootPage)((NavigationPage)host.App.MainPage).CurrentPage;
                 var shown = ((StackLayout)root.Content).Children;
                 Assert.Equal("A new version of EvveLix with updated Southern Tier maps is available.", ((Label)shown[0]).Text);
-                var menu = ((ListView)shown[1]).ItemsSource.Cast<MenuListItem>().ToList();
+                var menu = ((CustomMenuListView)shown[1]).Items;
                 Assert.Equal(new[] { "Home", "Online Catalog", "Search", "Post", "Live Tracking", "Offline Maps", "Map Legend", "About this App" },
-                             menu.Select(i => i.Text));
+                             menu.Select(i => i.Name));
                 Assert.All(menu, i => Assert.True(i.IsEnabled));   // Post and Live Tracking need the sign-in
             }
         }

@@ -125,9 +125,7 @@ namespace GalleRia.Core
                     return resp;
                 }
 
-                // This log line reads geoPos before the null check below, so a null position
-                // throws here and lands in the outer catch.
-                _logger.Info(string.Format("TrackingMgr pos returned: {0}/{1}",geoPos.Latitude, geoPos.Longitude));
+                _logger.Info(string.Format("TrackingMgr pos returned: {0}/{1}",geoPos?.Latitude, geoPos?.Longitude));
                 // A position of exactly 0/0 is treated as no fix.
                 if (geoPos == null || (geoPos.Latitude == 0 && geoPos.Longitude == 0))
                 {
