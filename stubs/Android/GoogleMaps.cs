@@ -282,7 +282,8 @@ namespace Android.Gms.Maps
     }
 
     /// <summary>
-    /// The map's view; its map is ready as soon as it is asked for.
+    /// The map's view; its map is ready as soon as it is asked for, and then, as when first
+    /// drawn, tells its camera's listeners where it looks.
     /// </summary>
     public class MapView : Android.Views.ViewGroup
     {
@@ -296,6 +297,7 @@ namespace Android.Gms.Maps
         public void GetMapAsync(IOnMapReadyCallback callback)
         {
             callback.OnMapReady(Map);
+            Map.AnimateCamera(CameraUpdateFactory.NewLatLng(Map.CameraPosition.Target));
         }
     }
 
