@@ -139,6 +139,8 @@ namespace Screens.Tests
                 var map = Ready((MapPage)Nav(host).CurrentPage, Vail);
 
                 Assert.Equal("Colossal Cave Mountain Park Campground", map.Map.ServiceSearchResults.Places[0].Title);
+                await map.Work;
+                Assert.Null(map.Map.TourSearchResults);   // no tours near the centre: nothing clears the places drawn
 
                 var place = map.Map.ServiceSearchResults.Places[0];
                 map.Map.SelectedMarkerPos = new MapPos(place.LatLong.Lat, place.LatLong.Lng);

@@ -53,13 +53,16 @@ namespace GalleRia.UI
         }
 
         /// <summary>
-        /// The renderer draws the tour results layer when TourSearchResults changes.
+        /// The renderer draws the tour results layer when TourSearchResults changes; an empty
+        /// result would clear the search layer, which the places found share, so it is not drawn
+        /// over them.
         /// </summary>
         async Task ShowToursNearCenter()
         {
             TourResults near = await ViewModel.GetToursNearCenter(Map.State.Center, Map.VMap);
             Global.Layers.TourResults = near;
-            Map.TourSearchResults = near;
+            if (near?.Results?.Count > 0 || Map.ServiceSearchResults == null)
+                Map.TourSearchResults = near;
         }
 
         async Task OpenDetail()
