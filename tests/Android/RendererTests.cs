@@ -1,18 +1,14 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
 using Android.Views;
-using Android.Widget;
 using EvbeRix;
 using GalleRia.Core;
-using GalleRia.Service;
 using GalleRia.UI;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
-using Marker = Android.Gms.Maps.Model.Marker;
 using Tour = GalleRia.Core.Tour;
 
 namespace Android.Tests
