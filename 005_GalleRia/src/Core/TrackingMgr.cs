@@ -154,7 +154,7 @@ namespace GalleRia.Core
         }
 
         /// <summary>
-        /// Posts only for TrackingType.Other; any other type returns an empty response without
+        /// Posts only for TrackingType.Live; any other type returns an empty response without
         /// posting.
         /// </summary>
         public async Task<GeoPostingResponse> Tick(Tracking tracking, Position pos)
@@ -169,7 +169,7 @@ namespace GalleRia.Core
                         var u = _cache.ActiveUser.Get();
                         var t = _cache.ActiveTour.Get();
                         // The active tour is compared with a freshly constructed Tour's ID, so an
-                        // active tour that still has the default ID posts as Mine instead of Tour.
+                        // active tour that still has the default ID posts as Friends instead of Tour.
                         var ptype = t.TourID == new Tour().TourID ? Service.PositionRequestType.Friends : Service.PositionRequestType.Tour;
                         _logger.Info(string.Format("TrackingMgr posting user:{0}, tour:{1}, pos:{2}", u.profile.UserID, t.TourID, ptype.ToString()));
                         // we post the location and get back updated list of friends
