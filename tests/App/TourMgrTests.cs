@@ -6,6 +6,7 @@ using GalleRia.Core;
 using GalleRia.Core.Search;
 using GalleRia.Service;
 using GalleRia.UI;
+using Tests.Shared;
 using Xunit;
 using Tour = GalleRia.Core.Tour;
 

@@ -7,6 +7,7 @@ using GalleRia.Core;
 using GalleRia.Core.Search;
 using GalleRia.DAL;
 using GalleRia.Service;
+using Tests.Shared;
 using Xunit;
 using Tour = GalleRia.Core.Tour;
 using Position = GalleRia.Core.Position;

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Reflection;
@@ -15,73 +12,6 @@ using Tour = GalleRia.Core.Tour;
 
 namespace Core.Tests
 {
-    /// <summary>
-    /// Test helper: IPlatformIO over a fresh temp folder (one subfolder per FilePersistence);
-    /// settings are kept as invariant strings in memory.
-    /// </summary>
-    public class FileIO : IPlatformIO, IDisposable
-    {
-        public readonly string Dir = Path.Combine(Path.GetTempPath(), "coretests_" + Guid.NewGuid().ToString("N"));
-        readonly Dictionary<string, string> _settings = new Dictionary<string, string>();
-        public readonly List<string> Errors = new List<string>();
-
-        string PathOf(string name, FilePersistence p)
-        {
-            return p == FilePersistence.AbsolutePath ? name : Path.Combine(Dir, p.ToString(), name);
-        }
-
-        public byte[] ReadFile(string fileName, FilePersistence p)
-        {
-            var path = PathOf(fileName, p);
-            return File.Exists(path) ? File.ReadAllBytes(path) : null;
-        }
-
-        public void WriteFile(string fileName, FilePersistence p, byte[] bytes)
-        {
-            var path = PathOf(fileName, p);
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllBytes(path, bytes);
-        }
-
-        public void DeleteFile(string fileName, FilePersistence p)
-        {
-            File.Delete(PathOf(fileName, p));
-        }
-
-        public GalleRia.Core.FileAttributes GetFileAttributes(string fileName, FilePersistence p)
-        {
-            var path = PathOf(fileName, p);
-            return File.Exists(path) ? new GalleRia.Core.FileAttributes { path = path, dateUpdated = File.GetLastWriteTimeUtc(path) } : null;
-        }
-
-        public List<string> ListFiles(FilePersistence p, string prefix)
-        {
-            var dir = PathOf("", p);
-            return Directory.Exists(dir) ? Directory.GetFiles(dir, prefix + "*").Select(Path.GetFileName).ToList() : new List<string>();
-        }
-
-        string Get(string key) { string v; return _settings.TryGetValue(key, out v) ? v : null; }
-        public string GetSettingString(string key) { return Get(key); }
-        public void PutSetting(string key, string value) { _settings[key] = value; }
-        public int GetSettingInt(string key, int defaultValue = 0) { return Get(key) == null ? defaultValue : int.Parse(Get(key), CultureInfo.InvariantCulture); }
-        public void PutSetting(string key, int value) { _settings[key] = value.ToString(CultureInfo.InvariantCulture); }
-        public DateTime GetSettingDate(string key) { return Get(key) == null ? DateTime.MinValue : DateTime.Parse(Get(key), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind); }
-        public void PutSetting(string key, DateTime value) { _settings[key] = value.ToString("o"); }
-        public bool GetSettingBool(string key, bool defaultValue = false) { return Get(key) == null ? defaultValue : bool.Parse(Get(key)); }
-        public void PutSetting(string key, bool value) { _settings[key] = value.ToString(); }
-
-        public string GetBaseAssetUrl() { return new Uri(Dir).AbsoluteUri; }
-        public bool NetworkIsAvailable() { return false; }
-        public string Encrypt(string textToEncrypt, string encryptionPassword) { throw new NotSupportedException(); }
-        public string Decrypt(string encryptedText, string encryptionPassword) { throw new NotSupportedException(); }
-
-        public void Dispose() { if (Directory.Exists(Dir)) Directory.Delete(Dir, true); }
-
-        public void Error(string msg) { Errors.Add(msg); }
-        public void Warn(string msg) { }
-        public void Info(string msg) { }
-    }
-
     /// <summary>
     /// Test helper: an IPlatformMap that records what is drawn, keyed by the handle it returns.
     /// </summary>

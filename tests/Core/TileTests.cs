@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using GalleRia.Core;
 using GalleRia.DAL;
+using Tests.Shared;
 using Xunit;
 using Tour = GalleRia.Core.Tour;
 using static Core.Tests.Build;

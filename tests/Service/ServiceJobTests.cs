@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -11,6 +10,7 @@ using GalleRia.Service;
 using GalleRia.Service.V1;
 using Geolocator.Plugin;
 using Stubs;
+using Tests.Shared;
 using Xunit;
 using Blog = GalleRia.Core.Blog;
 using Route = GalleRia.Core.Route;
@@ -32,7 +32,7 @@ namespace Service.Tests
         const string RiderPassword = "southern-tier";
 
         readonly ServiceStandIn _server = new ServiceStandIn(ServiceStandIn.FreePort());
-        readonly TestPlatformIO _io = new TestPlatformIO();
+        readonly FileIO _io = new FileIO { Online = true };
         readonly CacheManager _cache;
         readonly ClientAsync _client;
         readonly TourMgr _tourMgr;
@@ -49,8 +49,7 @@ namespace Service.Tests
         public void Dispose()
         {
             _server.Stop();
-            if (Directory.Exists(_io.Dir))
-                Directory.Delete(_io.Dir, true);
+            _io.Dispose();
         }
 
         /// <summary>
