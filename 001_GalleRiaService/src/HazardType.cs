@@ -13,6 +13,9 @@ namespace GalleRia.Service
         Thunderstorms,
         FreezingRain,
         HeavySnow,
-        High, Moderate, Low, Closed
+        High,
+        Moderate,
+        Low,
+        Closed
     }
 }

@@ -74,7 +74,7 @@ namespace EvdeNor
             renamed.Add(FeatureName.DownloadMap, "Download to use Offline");
             renamed.Add(FeatureName.About, "About this App");
             renamed.Add(FeatureName.MapUpdate, "Map Updates");
-            // The Welcome label is whatever the caller passes in, including null or empty.
+            // The TermsAndConditionsMessage label is whatever the caller passes in, including null or empty.
             renamed.Add(FeatureName.TermsAndConditionsMessage, welcomeMsg);
             return renamed;
         }

@@ -68,7 +68,7 @@ namespace EvdeNor
 
 
         /// <summary>
-        /// Rebuilds the Cue entries in the global results from the active tour's waypoints that
+        /// Rebuilds the Waypoint entries in the global results from the active tour's waypoints that
         /// match the selected categories.
         /// </summary>
         public override void MergeTourContent()
@@ -79,10 +79,10 @@ namespace EvdeNor
             Results merged = Global.Layers.SearchResults ?? new Results();
             merged.Categories = localQuery?.Categories;
             
-            // Old Cue entries are removed first so repeated merges do not duplicate waypoints.
+            // Old Waypoint entries are removed first so repeated merges do not duplicate waypoints.
             merged.Places.RemoveAll(x => x.POIType == VPOIType.Waypoint);
 
-            // With no active route, results keep only the non-Cue places and the current
+            // With no active route, results keep only the non-Waypoint places and the current
             // categories.
             if (null == activeTour?.Route?.Waypoints)
             {

@@ -247,7 +247,7 @@ namespace EvdeNor
 							break;
 					}
 
-					// A Navaid symbol overrides the category with other.
+					// A Navaid symbol overrides the category with Town.
 					if (isOther) {
 						AddUniqueTag(fpc.Tags, fpc.PrimarySubTag);
 						fpc.GalleRiaCategory = Category.Town;

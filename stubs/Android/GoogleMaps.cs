@@ -355,7 +355,8 @@ namespace Android.Gms.Maps
     /// </summary>
     public class Projection : Java.Lang.Object
     {
-        internal const double TileSize = 256;
+        // 256 dp tiles on the phone's screen of 2.625 pixels a dp.
+        internal const double TileSize = 256 * 2.625;
         readonly CameraPosition _camera;
         readonly int _width;
         readonly int _height;

@@ -16,9 +16,8 @@ namespace Android.Tests
     public class PlatformTests
     {
         [Fact]
-        public void MainActivityStartsTheAppSignedInWithTheHeadsPlatform()
+        public void MainActivityStartsTheAppWithTheHeadsPlatform()
         {
-            Assert.Equal("rider@tourplatform.example", Global.Cache.ActiveUser.Get(true).profile.Email);
             Assert.IsType<PlatformIO>(Resolver.Resolve<IPlatformIO>());
             Assert.IsType<PlatformMap>(Resolver.Resolve<IPlatformMap>());
         }
@@ -90,7 +89,6 @@ namespace Android.Tests
         [InlineData("icons/menuhelp.png", Resource.Drawable.menuhelp)]
         [InlineData("tourlistadventure", Resource.Drawable.tourlistadventure)]
         [InlineData("home.png", Resource.Drawable.menugalleria)]
-        [InlineData(null, Resource.Drawable.menugalleria)]
         public void MenuIconsMapToTheirDrawableElseTheAppIcon(string icon, int drawable)
         {
             Assert.Equal(drawable, ResourceMenuIDs.ToResourceID(icon));

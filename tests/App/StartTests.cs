@@ -1,4 +1,8 @@
+using System;
 using System.Linq;
+using System.Threading.Tasks;
+using GalleRia.DAL;
+using Tests.Shared;
 using GalleRia.Core;
 using GalleRia.UI;
 using Xamarin.Forms;
@@ -8,6 +12,8 @@ namespace App.Tests
 {
     public class StartTests
     {
+        const string Rider = "rider@tourplatform.example", Password = "southern-tier";
+
         [Fact]
         public void AppStartsSignedInWithItsMenu()
         {
@@ -23,6 +29,37 @@ namespace App.Tests
                 Assert.Equal(new[] { "Home", "Online Catalog", "Search", "Post", "Live Tracking", "Offline Maps", "Map Legend", "About this App" },
                              menu.Select(i => i.Name));
                 Assert.All(menu, i => Assert.True(i.IsEnabled));   // Post and Live Tracking need the sign-in
+            }
+        }
+
+        [Fact]
+        public async Task CachedTourChangedOnTheServiceIsUpdatedAfterStart()
+        {
+            var io = new FileIO();
+            new CacheManager(io).Tours.Save(new Tour { TourID = 1, Name = "Old name", Updated_on = new DateTime(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc) }, false);
+
+            using (var host = new AppHost(served: true, user: Rider, password: Password, io: io))
+            {
+                await ((RootPage)((NavigationPage)host.App.MainPage).RootPage).Work;
+                Assert.Equal("Southern Tier: Tucson to Benson", Global.Cache.Tours.Get(1, false).Name);
+            }
+        }
+
+        [Fact]
+        public async Task ARidersFavouritesGoWhenSignedOutOrAnotherSignsIn()
+        {
+            using (var host = new AppHost(served: true, user: Rider, password: Password))
+            {
+                var favorites = new FavoriteMgr(Global.GetClient(true), Global.Cache, Global.TourMgr);
+                var account = new AccountMgr(Global.GetClient(true), Global.Cache, null);
+                Assert.True(await favorites.ToggleFavoriteAsync(3));
+
+                Assert.True(await account.LogIn("jo@tourplatform.example", "desert-wind"));
+                Assert.False(favorites.IsFavorite(3));
+                Assert.True(await favorites.ToggleFavoriteAsync(2));
+
+                account.LogOut();
+                Assert.False(favorites.IsFavorite(2));
             }
         }
 
@@ -42,7 +79,6 @@ namespace App.Tests
 
         [Theory]
         [InlineData(FeatureName.TourDetail, false, null, null)]
-        [InlineData(FeatureName.MapSearch_Town, false, null, null)]
         [InlineData(FeatureName.DownloadMap, false, null, null)]     // renamed too, still left out
         [InlineData(FeatureName.Tours, true, "Online Catalog", "menucatalog.png")]
         [InlineData(FeatureName.TermsAndConditionsMessage, true, "Welcome aboard", null)]

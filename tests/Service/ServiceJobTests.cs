@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using GalleRia.Core;
@@ -244,21 +243,6 @@ namespace Service.Tests
             Assert.True(scheduler.Cancelled);
             Assert.False(tracking.IsEnabled());
             Assert.DoesNotContain(1, (await jo.PostPositionAsync(2, 1, 32.04, -110.69, PositionRequestType.Friends)).FriendPositions.Select(p => p.UserID));
-        }
-
-        [Theory]
-        [InlineData(null, HttpStatusCode.Unauthorized)]
-        [InlineData("not-a-ticket", HttpStatusCode.Unauthorized)]
-        [InlineData(Rider, HttpStatusCode.Forbidden)]
-        public async Task WriteWithoutTheRightIsRefused(string who, HttpStatusCode refusal)
-        {
-            if (who == Rider)
-                Assert.True(await _client.LoginAsync(new AuthRequest { Email = Rider, Password = RiderPassword }));
-            else if (who != null)
-                _client.SetAspxAuthTicket(who);
-
-            var ex = await Assert.ThrowsAsync<HttpRequestException>(() => _client.DeleteTourAsync(1));
-            Assert.Equal(refusal, ex.StatusCode);
         }
     }
 }

@@ -26,9 +26,9 @@ namespace GalleRia.Core
         /// The places host; Global.Init replaces it when the searchURL setting is set.
         /// </summary>
         public static string Host = "https://maps.googleapis.com/";
-        static string placesSearchCategoryUriTemplate => Host + "maps/api/place/nearbysearch/json?location={0},{1}&rankby=distance&sensor=true&types={2}&key={3}"; //PRODUCTION
-        static string placesSearchKeywordUriTemplate => Host + "maps/api/place/nearbysearch/json?location={0},{1}&rankby=distance&sensor=true&keyword={2}&key={3}"; //PRODUCTION
-        static string placesDetailUriTemplate => Host + "maps/api/place/details/json?reference={0}&sensor=true&key={1}";  //PRODUCTION
+        static string placesSearchCategoryUriTemplate { get { return Host + "maps/api/place/nearbysearch/json?location={0},{1}&rankby=distance&sensor=true&types={2}&key={3}"; } } //PRODUCTION
+        static string placesSearchKeywordUriTemplate { get { return Host + "maps/api/place/nearbysearch/json?location={0},{1}&rankby=distance&sensor=true&keyword={2}&key={3}"; } } //PRODUCTION
+        static string placesDetailUriTemplate { get { return Host + "maps/api/place/details/json?reference={0}&sensor=true&key={1}"; } }  //PRODUCTION
 
 
         private string _lic = ""; //PRODUCTION

@@ -22,7 +22,10 @@ namespace GalleRia.UI
         public PostPage(string title)
         {
             LatLong here = Global.Location.GetLastKnownPosition();
-            Map = new CustomBlogMap { HeightRequest = 200, CurrentMapPos = new Position(here.Lat, here.Lng), SelectedMapPos = new Position(here.Lat, here.Lng) };
+            Map = new CustomBlogMap { HeightRequest = 200, SelectedMapPos = new Position(here.Lat, here.Lng) };
+            // The renderer centres the map and pins the place only once the map is laid out; a
+            // position set again to the same value changes nothing.
+            Map.SizeChanged += (s, e) => Device.BeginInvokeOnMainThread(() => Map.CurrentMapPos = new Position(here.Lat, here.Lng));
             PostTitle = new Entry { Placeholder = "Title" };
             Body = new Editor { HeightRequest = 120 };
             Button save = new Button { Text = Global.Features.Get(FeatureName.Blog_Accept).Text };

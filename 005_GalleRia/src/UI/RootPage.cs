@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading.Tasks;
 using GalleRia.Core;
 using Xamarin.Forms;
@@ -31,6 +32,15 @@ namespace GalleRia.UI
             FeatureUtil.AddMenuListItem(menu.Items, FeatureName.About, Require.None);
 
             Show("Menu", string.IsNullOrEmpty(upgradeMessage) ? null : new Label { Text = upgradeMessage }, MenuView(menu.Items, Open));
+
+            // The store's answer to a purchase: a bought product is kept, a cancelled one is told
+            // on the page that asked.
+            MessagingCenter.Subscribe<Router, string>(this, Messaging.Purchased.ToString(), (s, id) => new PurchaseMgr(Global.GetClient(true), Global.Cache).FinishPurchase(id));
+            MessagingCenter.Subscribe<Router>(this, Messaging.PurchaseCanceled.ToString(), s => ((ScreenPage)Navigation.NavigationStack.Last()).Message.Text = "The route was not bought");
+
+            // Cached tours are brought up to date in the background, once the app has signed in.
+            if (Global.Features.IsEnabled(FeatureName.CheckForUpdates))
+                Start(() => Task.Run(Global.TourMgr.CheckForUpdates));
         }
 
         Task Open(MenuListItem item)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using GalleRia.Core;
@@ -25,15 +26,15 @@ namespace GalleRia.UI
             BindingContext = ViewModel;
 
             StackLayout choices = new StackLayout();
-            (FeatureName, string)[] categories = {
-                (FeatureName.MapSearch_Food, nameof(ViewModel.Food)), (FeatureName.MapSearch_Lodging, nameof(ViewModel.Lodging)),
-                (FeatureName.MapSearch_Camping, nameof(ViewModel.Camping)), (FeatureName.MapSearch_Attractions, nameof(ViewModel.Attractions)),
-                (FeatureName.MapSearch_Bikeshops, nameof(ViewModel.Bikeshop)), (FeatureName.MapSearch_Town, nameof(ViewModel.Town)) };
-            foreach ((FeatureName feature, string property) in categories.Where(c => Global.Features.IsEnabled(c.Item1)))
+            Dictionary<FeatureName, string> categories = new Dictionary<FeatureName, string> {
+                { FeatureName.MapSearch_Food, nameof(ViewModel.Food) }, { FeatureName.MapSearch_Lodging, nameof(ViewModel.Lodging) },
+                { FeatureName.MapSearch_Camping, nameof(ViewModel.Camping) }, { FeatureName.MapSearch_Attractions, nameof(ViewModel.Attractions) },
+                { FeatureName.MapSearch_Bikeshops, nameof(ViewModel.Bikeshop) }, { FeatureName.MapSearch_Town, nameof(ViewModel.Town) } };
+            foreach (KeyValuePair<FeatureName, string> c in categories.Where(c => Global.Features.IsEnabled(c.Key)))
             {
                 Switch choice = new Switch();
-                choice.SetBinding(Switch.IsToggledProperty, property);
-                choices.Children.Add(new StackLayout { Orientation = StackOrientation.Horizontal, Children = { choice, new Label { Text = Global.Features.Get(feature).Text } } });
+                choice.SetBinding(Switch.IsToggledProperty, c.Value);
+                choices.Children.Add(new StackLayout { Orientation = StackOrientation.Horizontal, Children = { choice, new Label { Text = Global.Features.Get(c.Key).Text } } });
             }
             Entry words = new Entry { Placeholder = "Words" };
             words.SetBinding(Entry.TextProperty, "Words");

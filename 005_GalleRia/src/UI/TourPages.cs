@@ -20,11 +20,12 @@ namespace GalleRia.UI
 
     /// <summary>
     /// The tours of a tour menu item; a chosen tour, with its route, becomes the active tour and
-    /// shows on the home map.
+    /// shows on the home map. With in-app purchasing on, a tour not bought goes to the store instead.
     /// </summary>
     public class TourListPage : ScreenPage
     {
         readonly RootPage _root;
+        readonly IPurchaseMgr _purchases;
 
         public TourListViewModel ViewModel { get; private set; }
         public PreviewListView List { get; private set; }
@@ -33,8 +34,9 @@ namespace GalleRia.UI
         {
             _root = root;
             IClientAsync client = Global.GetClient(true);
+            _purchases = new PurchaseMgr(client, Global.Cache);
             ViewModel = Global.VMOverrides.Create<TourListViewModel>(OverrideName.TourList, Global.TourMgr, new FavoriteMgr(client, Global.Cache, Global.TourMgr),
-                new PurchaseMgr(client, Global.Cache), NewOfflineTourMgr(), item, 20, false);
+                _purchases, NewOfflineTourMgr(), item, 20, false);
             List = new PreviewListView { VerticalOptions = LayoutOptions.FillAndExpand };
             List.ItemSelected += (s, e) =>
             {
@@ -55,8 +57,16 @@ namespace GalleRia.UI
                 Message.Text = "No routes";
         }
 
+        /// <summary>
+        /// The store's answer comes back as a message (see RootPage).
+        /// </summary>
         async Task Choose(Tour t)
         {
+            if (Global.Features.IsEnabled(FeatureName.InAppPurchasing) && !_purchases.IsPurchased(t))
+            {
+                _purchases.StartPurchase(Global.Keys.GooglePlayStoreLicenseKey, t);
+                return;
+            }
             Tour full = await Global.TourMgr.GetTour(t.TourID, true);
             if (full == null)
             {

@@ -141,7 +141,7 @@ namespace EvbeRix
         {
             MapView m = (MapView)Control;
 
-            // Clears the previous pin first, so the GalleRia layer only ever holds one.
+            // Clears the previous pin first, so the Blog layer only ever holds one.
             _customBlogMap.VMap.RemoveLayerFromMap(VMapLayerType.Blog);
 
             PMarker marker = new PMarker(
