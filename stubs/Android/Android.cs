@@ -733,6 +733,11 @@ namespace Android.Content.Res
     /// </summary>
     public class Resources : Java.Lang.Object
     {
+        /// <summary>
+        /// The phone's screen: pixels a dp (a real Resources gives it as DisplayMetrics.Density).
+        /// </summary>
+        public const double Density = 2.625;
+
         public string GetString(int id)
         {
             return Value("string", AppResources.NameOf("String", id));

@@ -119,12 +119,12 @@ namespace Xamarin.Forms.Platform.Android
 
         /// <summary>
         /// The control fills the renderer; then the element gets that size in units, as Forms
-        /// lays it out (2.625 pixels a unit, the phone's density).
+        /// lays it out (the phone's density in pixels a unit).
         /// </summary>
         protected override void OnLayout(bool changed, int l, int t, int r, int b)
         {
             Control?.Layout(0, 0, r - l, b - t);
-            Element?.Layout(new Rectangle(0, 0, (r - l) / 2.625, (b - t) / 2.625));
+            Element?.Layout(new Rectangle(0, 0, (r - l) / global::Android.Content.Res.Resources.Density, (b - t) / global::Android.Content.Res.Resources.Density));
         }
     }
 

@@ -355,8 +355,8 @@ namespace Android.Gms.Maps
     /// </summary>
     public class Projection : Java.Lang.Object
     {
-        // 256 dp tiles on the phone's screen of 2.625 pixels a dp.
-        internal const double TileSize = 256 * 2.625;
+        // 256 dp tiles on the phone's screen.
+        internal const double TileSize = 256 * Android.Content.Res.Resources.Density;
         readonly CameraPosition _camera;
         readonly int _width;
         readonly int _height;

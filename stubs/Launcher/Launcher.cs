@@ -271,7 +271,7 @@ namespace Stubs
             try
             {
                 renderer?.SetElement(view);
-                renderer?.View.Layout(0, 0, 1080, view.HeightRequest > 0 ? (int)(view.HeightRequest * 2.625) : 1920);
+                renderer?.View.Layout(0, 0, 1080, view.HeightRequest > 0 ? (int)(view.HeightRequest * Android.Content.Res.Resources.Density) : 1920);
             }
             catch (Exception ex)
             {
