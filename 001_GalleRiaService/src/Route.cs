@@ -70,9 +70,6 @@ namespace GalleRia.Service
         {
         }
 
-        /// <summary>
-        /// Elevation is set after the base call, which does not store it.
-        /// </summary>
         public Waypoint(LatLong latlong, string title, string wayPointID, int elevation = 0)
             : base(latlong, 0)
         {
@@ -104,12 +101,10 @@ namespace GalleRia.Service
         {
         }
 
-        /// <summary>
-        /// elevation is accepted but not stored, so Ele stays 0.
-        /// </summary>
         public Trackpoint(LatLong latlong, int elevation = 0)
         {
             LatLong = latlong;
+            Ele = elevation;
         }
 
         public LatLong LatLong { get; set; }
@@ -119,19 +114,15 @@ namespace GalleRia.Service
         public string Desc { get; set; }
         public string WaypointID { get; set; }
         
-        /// <summary>
-        /// Compares absolute values, so for example 45 and -45 latitude both pass against a 40 to
-        /// 50 box.
-        /// </summary>
         public bool Contains(MapBounds b)
         {
             // Null bounds corners or a null LatLong throw here.
-            double minLat = Math.Min(Math.Abs(b.SouthWest.Lat), Math.Abs(b.NorthEast.Lat));
-            double maxLat = Math.Max(Math.Abs(b.SouthWest.Lat), Math.Abs(b.NorthEast.Lat));
-            double minLng = Math.Min(Math.Abs(b.SouthWest.Lng), Math.Abs(b.NorthEast.Lng));
-            double maxLng = Math.Max(Math.Abs(b.SouthWest.Lng), Math.Abs(b.NorthEast.Lng));
-            bool latIn = (minLat <= Math.Abs(this.LatLong.Lat) && maxLat >= Math.Abs(this.LatLong.Lat));
-            bool lngIn = (minLng <= Math.Abs(this.LatLong.Lng) && maxLng >= Math.Abs(this.LatLong.Lng));
+            double minLat = Math.Min(b.SouthWest.Lat, b.NorthEast.Lat);
+            double maxLat = Math.Max(b.SouthWest.Lat, b.NorthEast.Lat);
+            double minLng = Math.Min(b.SouthWest.Lng, b.NorthEast.Lng);
+            double maxLng = Math.Max(b.SouthWest.Lng, b.NorthEast.Lng);
+            bool latIn = (minLat <= this.LatLong.Lat && maxLat >= this.LatLong.Lat);
+            bool lngIn = (minLng <= this.LatLong.Lng && maxLng >= this.LatLong.Lng);
             return (latIn && lngIn);
         }
     }

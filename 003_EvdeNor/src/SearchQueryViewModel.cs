@@ -53,13 +53,13 @@ namespace EvdeNor
 
             // tour needs to hit local cache for tour pois
             if (Global.Cache.ActiveTour.Get(true).TourID != new Tour().TourID && 
-                Words.Length > 0 | Food | Lodging | Camping | Attractions | Bikeshop | Global.Features.IsEnabled(FeatureName.MapSearch_Town))
+                Words.Length > 0 | Food | Lodging | Camping | Attractions | Bikeshop | Town)
             {
                 return true;
             }
             // no cache so goes to online service
             if (_searchMgr.GetClient().UsingNetwork() && 
-                Words.Length > 0 | Food | Lodging | Camping | Attractions | Bikeshop | Global.Features.IsEnabled(FeatureName.MapSearch_Town))
+                Words.Length > 0 | Food | Lodging | Camping | Attractions | Bikeshop | Town)
             {
                 return true;
             }

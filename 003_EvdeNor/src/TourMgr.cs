@@ -218,7 +218,7 @@ namespace EvdeNor
 						}
 
 						// A leading '?' is stripped, so "?CG" and "CG" give the same tag.
-						string tag = tags[i].Substring(0, 1) == "?" ? tags[i].Substring(1) : tags[i];
+						string tag = tags[i].StartsWith("?") ? tags[i].Substring(1) : tags[i];
 						AddUniqueTag(fpc.Tags, tag);
 						AddUniqueSubCategory(fpc.Subcategories, c);
 

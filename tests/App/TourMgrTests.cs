@@ -60,6 +60,7 @@ namespace App.Tests
                 route.Waypoints.Add(Wpt("HOS/?CG-Desert Inn", "Lodging"));
                 route.Waypoints.Add(Wpt("G,R-Diner", ""));
                 route.Waypoints.Add(Wpt("XYZ-Ocotillo", "Navaid, Amber"));
+                route.Waypoints.Add(Wpt("-Van Horn", ""));
                 Fake<IClientAsync> fake;
                 var client = Client(host.IO, (name, args) => Task.FromResult(new TourResult { tour = new GalleRia.Service.Tour {
                     TourID = 5, Name = "Southern Tier", HasRoute = true, Route = route } }), out fake);
@@ -67,10 +68,10 @@ namespace App.Tests
                 Tour t = await new EvdeNor.TourMgr(client, Global.Cache).GetTour(5, true);
 
                 Assert.Equal(new[] { TrackType.Main, TrackType.Alternate }, t.Route.Tracks.Select(k => k.TrackType));
-                Assert.Equal(new[] { "Desert Inn", "Diner", "Ocotillo" }, t.Route.Waypoints.Select(w => w.Title));
+                Assert.Equal(new[] { "Desert Inn", "Diner", "Ocotillo", "-Van Horn" }, t.Route.Waypoints.Select(w => w.Title));
                 var contexts = t.Route.Waypoints.Select(w => (WaypointContext)Serialization.StringToObject(w.Sym, typeof(WaypointContext))).ToList();
-                Assert.Equal(new[] { Category.Lodging, Category.Food, Category.Town }, contexts.Select(c => c.GalleRiaCategory));
-                Assert.Equal(new[] { "HOS", "G", "LS" }, contexts.Select(c => c.PrimarySubTag));
+                Assert.Equal(new[] { Category.Lodging, Category.Food, Category.Town, Category.Unknown }, contexts.Select(c => c.GalleRiaCategory));
+                Assert.Equal(new[] { "HOS", "G", "LS", "" }, contexts.Select(c => c.PrimarySubTag));
                 Assert.Equal(new[] { "HOS", "CG" }, contexts[0].Tags);
                 Assert.Equal(new[] { Category.Lodging, Category.Camping }, contexts[0].Subcategories);
                 Assert.Equal(new[] { "XYZ", "LS" }, contexts[2].Tags);

@@ -35,7 +35,7 @@ namespace Core.Tests
         {
             var t = TourOf(Trk(45.0, -100.0, 45.1, -100.0));
             _vmap.AddTourContentToVMap(t);
-            AddWaypoints(45.0, -100.0, 46.0, -100.0);
+            AddWaypoints(45.0, -100.0, 46.0, -100.0, -45.0, 100.0, 0.5, -0.5);
             _vmap.AddMarkerToVMap(new PMarker("wp1", new LatLong(46.0, -99.0), VPOIType.Waypoint, VMapLayerType.Tour, "moved"));
 
             _vmap.DrawMapContent(Box(44.9, -100.1, 45.2, -99.9), null);
@@ -46,6 +46,10 @@ namespace Core.Tests
             _vmap.DrawMapContent(null, null);
             Assert.Equal(new[] { "Waypoint:wp1" }, _map.Drawn);
             Assert.Equal("moved", _vmap.Markers.Single(m => m.MarkerID == "wp1").Title);
+
+            // A box across the equator and the prime meridian holds its own points, not their mirror.
+            _vmap.DrawMapContent(Box(-1.0, -1.0, 1.0, 1.0), null);
+            Assert.Equal(new[] { "Waypoint:wp3" }, _map.Drawn);
         }
 
         [Fact]
