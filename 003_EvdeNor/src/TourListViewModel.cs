@@ -191,20 +191,19 @@ namespace EvdeNor
         {
             /// <summary>
             /// Ascending by the integer "order" tag. A missing tag list, a missing order tag or a
-            /// value that is not an integer compares as equal.
+            /// value that is not an integer sorts last.
             /// </summary>
             public int Compare(Tour Tx, Tour Ty)
             {
-                if (Tx.Tags == null || Ty.Tags == null) {
-                    return 0;
-                }
-
-                TagValue orderX = Tx.Tags.Find(t => t.Name == "order");
-                TagValue orderY = Ty.Tags.Find(t => t.Name == "order");
+                TagValue orderX = Tx.Tags?.Find(t => t.Name == "order");
+                TagValue orderY = Ty.Tags?.Find(t => t.Name == "order");
 
                 int x, y;
-                if (orderX == null || orderY == null || !int.TryParse(orderX.Value, out x) || !int.TryParse(orderY.Value, out y)) {
-                    return 0;
+                if (orderX == null || !int.TryParse(orderX.Value, out x)) {
+                    x = int.MaxValue;
+                }
+                if (orderY == null || !int.TryParse(orderY.Value, out y)) {
+                    y = int.MaxValue;
                 }
                 return x.CompareTo(y);
             }

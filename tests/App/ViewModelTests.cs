@@ -58,9 +58,9 @@ namespace App.Tests
                     asked = (TourQuery)args[0];
                     return Task.FromResult(new GalleRia.Service.TourResults { results = new List<GalleRia.Service.Tour> {
                         Svc(1, "3", logo: "http://img.example/logo_1.png"),
+                        Svc(4, null),
                         Svc(2, "1", preview: "http://img.example/map2.png"),
-                        Svc(3, "2", storeID: "st.full"),
-                        Svc(4, null) } });
+                        Svc(3, "2", storeID: "st.full") } });
                 }, out fake);
                 var list = new EvveLix.TourListViewModel(new EvdeNor.TourMgr(client, Global.Cache), null, new PurchaseMgr(client, Global.Cache), null,
                     TourMenuItem(0), 20, false);
@@ -68,7 +68,7 @@ namespace App.Tests
                 await list.ExecuteLoadItemsCommand();
 
                 Assert.Equal("evvelix", asked.Tags);
-                Assert.Equal(new[] { 2, 3, 1, 4 }, list.Tours.Select(t => t.TourID));   // no order tag: kept, not dropped
+                Assert.Equal(new[] { 2, 3, 1, 4 }, list.Tours.Select(t => t.TourID));   // no order tag: kept, last
                 // Free routes count as purchased and get the purchased preview; the unbought one keeps the thumbnail.
                 Assert.Equal(new[] { "http://img.example/map2P.jpg", "http://www.routeguide.example/images/noroute_150t.jpg",
                                      "http://img.example/logo_1P.jpg", "http://www.routeguide.example/images/noroute_150P.jpg" },
