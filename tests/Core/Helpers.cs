@@ -37,13 +37,15 @@ namespace Core.Tests
     }
 
     /// <summary>
-    /// Test helper: an IClientAsync whose favourite call answers with Status and records the
-    /// action; any other call fails the test.
+    /// Test helper: an IClientAsync whose favourite and tour update calls answer with Status (the
+    /// favourite call records the action) and whose downloads give Bytes; any other call fails the
+    /// test.
     /// </summary>
     public class FakeClient : DispatchProxy
     {
         public ILog Logger;
         public HttpStatusCode Status = HttpStatusCode.OK;
+        public byte[] Bytes;
         public readonly List<string> Calls = new List<string>();
 
         public static (IClientAsync, FakeClient) Create(ILog logger)
@@ -63,6 +65,12 @@ namespace Core.Tests
                 case "AddRemoveFavoriteAsync":
                     Calls.Add(args[0] + ":" + args[1]);
                     return Task.FromResult(new HttpResponseMessage(Status));
+                case "UpdateTourAsync":
+                    return Task.FromResult(new HttpResponseMessage(Status));
+                case "EnsureAPIReachable":
+                    return Task.CompletedTask;
+                case "Download":
+                    return Task.FromResult(Bytes);
                 default:
                     throw new NotSupportedException(method.Name);
             }

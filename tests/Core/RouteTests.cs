@@ -1,6 +1,10 @@
 using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
 using GalleRia.Core;
+using GalleRia.DAL;
 using GalleRia.Service;
+using Tests.Shared;
 using Xunit;
 using Tour = GalleRia.Core.Tour;
 using Blog = GalleRia.Core.Blog;
@@ -20,6 +24,23 @@ namespace Core.Tests
 
             Assert.Equal((45.3, -98.7), (b.NorthEast.Lat, b.NorthEast.Lng));
             Assert.Equal((44.8, -100.0), (b.SouthWest.Lat, b.SouthWest.Lng));
+        }
+
+        [Fact]
+        public void RouteWithOnlyTracksOrOnlyWaypointsIsFramed()
+        {
+            var tracksOnly = TourOf(Trk(45.0, -100.0, 45.2, -99.5));
+            tracksOnly.Route.Waypoints = null;
+            var waypointsOnly = TourOf();
+            waypointsOnly.Route.Tracks = null;
+            waypointsOnly.Route.Waypoints.Add(new Waypoint(new LatLong(45.3, -99.2), "camp", "w1"));
+            waypointsOnly.Route.Waypoints.Add(new Waypoint(new LatLong(45.1, -99.6), "shop", "w2"));
+
+            var t = Assert.IsType<TourBoundsByCorners>(MapCalc.GetTourBounds(tracksOnly, null, 5));
+            var w = Assert.IsType<TourBoundsByCorners>(MapCalc.GetTourBounds(waypointsOnly, null, 5));
+
+            Assert.Equal((45.2, -99.5, 45.0, -100.0), (t.NorthEast.Lat, t.NorthEast.Lng, t.SouthWest.Lat, t.SouthWest.Lng));
+            Assert.Equal((45.3, -99.2, 45.1, -99.6), (w.NorthEast.Lat, w.NorthEast.Lng, w.SouthWest.Lat, w.SouthWest.Lng));
         }
 
         [Fact]
@@ -105,6 +126,22 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void ShortestPathReachesAnEndThatLiesOnTwoTracks()
+        {
+            // Track 0 runs east into track 2. Track 1 crosses track 2 mid-way, at the end point,
+            // without joining it, so only track 2 leads there.
+            var t = TourOf(Trk(45.0, -100.0, 45.0, -99.99),
+                           Trk(44.99, -99.97, 45.0, -99.97, 45.01, -99.97),
+                           Trk(45.0, -99.99, 45.0, -99.98, 45.0, -99.97, 45.0, -99.96));
+            var mgr = new TourMgr();
+            mgr.BuildRouteGraph(t);
+
+            var path = mgr.FindShortestPath(t, new LatLong(45.0, -100.0), new LatLong(45.0, -99.97));
+
+            Assert.Equal(new[] { -100.0, -99.99, -99.98, -99.97 }, path.Select(p => p.Lng));
+        }
+
+        [Fact]
         public void TracksMoreThan50MetresApartAreNotJoined()
         {
             var t = TourOf(Trk(45.0, -100.0, 45.0, -99.99), Trk(45.001, -99.99, 45.01, -99.99));
@@ -147,6 +184,22 @@ namespace Core.Tests
 
             Assert.Equal((1, 1), (near.Trk, near.Pt));
             Assert.InRange(near.Dst, 70, 90);
+        }
+
+        [Fact]
+        public async Task FailedTourUpdateKeepsTheBlogs()
+        {
+            using (var io = new FileIO())
+            {
+                var (client, server) = FakeClient.Create(io);
+                server.Status = HttpStatusCode.InternalServerError;
+                var t = new Tour { TourID = 7 };
+                t.Blogs.Add(new Blog { key = "b1", title = "Colossal Cave" });
+
+                Assert.False(await new TourMgr(client, new CacheManager(io)).UpdateTourAsync(t, false));
+
+                Assert.Equal("b1", Assert.Single(t.Blogs).key);
+            }
         }
 
         // One trackpoint every 0.01 degrees of latitude (1112 m) for 40 points. The segment

@@ -1,5 +1,8 @@
 using System;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Threading.Tasks;
 using GalleRia.Core;
 using GalleRia.DAL;
 using Tests.Shared;
@@ -38,6 +41,26 @@ namespace Core.Tests
 
             Assert.Equal(new byte[] { 1, 2, 3 }, tiles.Get(784, 1636, 12));
             Assert.Null(tiles.Get(785, 1636, 12));   // not cached and no network
+        }
+
+        [Fact]
+        public async Task ZippedTileIsSavedWhole()
+        {
+            var tile = new byte[50000];
+            new Random(7).NextBytes(tile);   // a detailed tile hardly compresses
+            var zip = new MemoryStream();
+            using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+            using (var entry = archive.CreateEntry("12_784_1636.png").Open())
+                entry.Write(tile, 0, tile.Length);
+            var (client, server) = FakeClient.Create(_io);
+            server.Bytes = zip.ToArray();
+            var cache = new CacheManager(_io);
+            cache.ActiveUser.Save(new ActiveUser { TourDownload = new TourDownload { TileSource = TourDownloadTileSource.GalleRia, TourID = 7, UriArray = new[] { "tiles/7/12.zip", "tiles/7/13.zip" }, TotalFiles = 2 } });
+            var tiles = new TileMgr(_io, cache, TileProvider.OpenCycleMap, "", false);
+
+            Assert.True((await new OfflineTourMgr(client, cache, null, tiles, null).DownloadTiles(100, 4)).More);
+
+            Assert.Equal(tile, tiles.Get(784, 1636, 12));
         }
 
         [Fact]

@@ -229,6 +229,25 @@ namespace Screens.Tests
         }
 
         [Fact]
+        public async Task TrackingThatCannotPostItsPositionSaysSo()
+        {
+            using (var host = new AppHost(served: true, user: Rider, password: Password))
+            {
+                Resolver.SetResolver(new SimpleContainer().Register<IPlatformIO>(host.IO).Register<ILog>(host.IO)
+                    .Register(Fake<IPlatformScheduler>.Of((name, args) => null, out _)).GetResolver());
+                ((Geolocator.Plugin.Geolocator)CrossGeolocator.Current).SetPosition(32.1, -110.8);
+                Global.Cache.ActiveTour.Save(await Global.TourMgr.GetTour(1, true));
+                var tracking = await Open<TrackingPage>(host, "Live Tracking");
+                host.Server.Stop();   // the service can't be reached
+
+                Click(tracking);
+                await tracking.Work;
+
+                Assert.Equal("Error posting location", tracking.Message.Text);
+            }
+        }
+
+        [Fact]
         public async Task TrackingWithoutAFixSaysTheGpsIsUnavailable()
         {
             using (var host = new AppHost())

@@ -47,15 +47,15 @@ namespace GalleRia.Core
             LatLong wayNE = null;
             LatLong waySW = null;
 
-            // The check passes if only one of Tracks or Waypoints is null, and the Count calls
-            // below need both to be non-null.
+            // Only one of Tracks or Waypoints may be null here, so each list is checked below
+            // before it is counted.
             if (t == null || t.TourID == 0 || t.Route == null || ((t.Route.Tracks == null) && (t.Route.Waypoints == null )))
             {
                 return new MapBounds(new LatLong(0, 0), new LatLong(0, 0));
             }
 
             // gather up the distinct north-most, south-most, east-most and west-most points from all tracks and waypoints
-            if (t.Route.Waypoints.Count() > 0)
+            if (t.Route.Waypoints != null && t.Route.Waypoints.Count() > 0)
             {
                 // GetBounds is evaluated twice per corner here, so each corner costs two passes
                 // over the waypoints.
@@ -63,7 +63,7 @@ namespace GalleRia.Core
                 waySW = new LatLong(GetBounds(t.Route.Waypoints).SouthWest.Lat, GetBounds(t.Route.Waypoints).SouthWest.Lng);
             }
 
-            if (t.Route.Tracks.Count() > 0)
+            if (t.Route.Tracks != null && t.Route.Tracks.Count() > 0)
             {
                 // Track boxes are merged axis by axis: the NE of the union is the max of each
                 // track's NE, and the SW is the min of each track's SW.
@@ -74,7 +74,7 @@ namespace GalleRia.Core
             // return the bounds
             if((trackNE == null) && (trackSW == null) && (wayNE == null) && (waySW == null))
             {
-                // Reached only when both lists exist and both are empty.
+                // Reached only when one list is empty and the other is empty or null.
                 throw new ArgumentException("Cannot calculate boundary for itineary");
             }
             else if ((trackNE == null) && (trackSW == null))
@@ -228,10 +228,9 @@ namespace GalleRia.Core
                     // point itself.
                     if (iPoint != ctx.Nearby.Pt)
                     {
-                        // The segment added is between iPoint and iPoint-1, which is the step
-                        // about to be taken. The break can therefore stop one point short of where
-                        // that segment ends.
-                        totMeters += Calculations.DistanceMeters(r.Tracks[ctx.Nearby.Trk].Trackpoints[iPoint].LatLong, r.Tracks[ctx.Nearby.Trk].Trackpoints[iPoint - 1].LatLong);
+                        // The segment added is between iPoint+1 and iPoint, the step just taken,
+                        // so totMeters is the distance walked to iPoint.
+                        totMeters += Calculations.DistanceMeters(r.Tracks[ctx.Nearby.Trk].Trackpoints[iPoint].LatLong, r.Tracks[ctx.Nearby.Trk].Trackpoints[iPoint + 1].LatLong);
                     }
                     if (totMeters > ctx.Nearby.Dst * maxDistFromSelectedWaypoint && totMeters > minRouteDist)
                     {
@@ -248,7 +247,7 @@ namespace GalleRia.Core
                 {
                     if (iPoint != ctx.Nearby.Pt)
                     {
-                        totMeters += Calculations.DistanceMeters(r.Tracks[ctx.Nearby.Trk].Trackpoints[iPoint].LatLong, r.Tracks[ctx.Nearby.Trk].Trackpoints[iPoint + 1].LatLong);
+                        totMeters += Calculations.DistanceMeters(r.Tracks[ctx.Nearby.Trk].Trackpoints[iPoint].LatLong, r.Tracks[ctx.Nearby.Trk].Trackpoints[iPoint - 1].LatLong);
                     }
                     if (totMeters > ctx.Nearby.Dst * maxDistFromSelectedWaypoint && totMeters > minRouteDist)
                     {

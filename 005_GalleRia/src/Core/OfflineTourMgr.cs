@@ -100,10 +100,11 @@ namespace GalleRia.Core
                 await _client.EnsureAPIReachable();
 
                 // given a route calculate the size of the image cache needed, based on a bounding box and PixelsPerDegree
-                size = await InitDownloadFromGalleRia(t) / 1000000;
-                // If the GalleRia list is empty, or totals under 1 MB after truncation, the size
-                // falls back to an OpenCycleMap tile list.
-                if (size == 0) // nothing returned? default to OCM 
+                var total = await InitDownloadFromGalleRia(t);
+                size = total / 1000000;
+                // Only if the GalleRia list is empty does the size fall back to an OpenCycleMap
+                // tile list.
+                if (total == 0) // nothing returned? default to OCM 
                 {
                     var fpTour = await _tourMgr.GetTour(t.TourID, true);
                     InitDownloadFromOCM(fpTour);
@@ -311,8 +312,8 @@ namespace GalleRia.Core
                 var t1 = DateTime.Now;
                 var zipBits = await _client.Download(zipUri);
                 var elapsedSec = (DateTime.Now - t1).TotalSeconds;
-                // Bytes per second for this zip; a very fast download can make elapsedSec zero.
-                res.Speed = zipBits.Length / elapsedSec;
+                // Bytes per second for this zip; 0 when it came within the clock's resolution.
+                res.Speed = elapsedSec > 0 ? zipBits.Length / elapsedSec : 0;
 
 
                 using (var zipStream = new MemoryStream(zipBits))
@@ -335,7 +336,7 @@ namespace GalleRia.Core
                             var b = new Byte[entry.Length];
                             using (var fs = entry.Open())
                             {
-                                await fs.ReadAsync(b, 0, Convert.ToInt32(entry.Length));
+                                await fs.ReadExactlyAsync(b, 0, Convert.ToInt32(entry.Length));
                                 _tileMgr.Add2Cache(entry.Name, b);
                                 _logger.Info(String.Format("saved image {0}", entry.Name));
                             }
@@ -361,6 +362,7 @@ namespace GalleRia.Core
             {
                 if (IsAvailableOffline(user2.TourDownload.TourID))
                 {
+                    SaveState(action => { action.TourDownload = null; });
                     return res;
                 }
 

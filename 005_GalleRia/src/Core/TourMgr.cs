@@ -519,11 +519,11 @@ namespace GalleRia.Core
 
         public virtual async Task<bool> _updateTourAsync(Tour t, bool isFullTour)
         {
+            //preserve the blogs - leave them out (updating tours does not support updating blogs)
+            var savedBlogs = t.Blogs;
             try {
-                //preserve the blogs - leave them out (updating tours does not support updating blogs)
-                var savedBlogs = t.Blogs;
-                // Blogs are not sent with tour updates. They are put back after a successful call,
-                // so the cached tour keeps them.
+                // Blogs are not sent with tour updates. They are put back after the call, also
+                // when it fails, so the tour keeps them.
                 t.Blogs = null;
                 HttpResponseMessage resp = await _client.UpdateTourAsync(Mapper.Map2Service(t), true);
                 resp.EnsureSuccessStatusCode();
@@ -538,6 +538,7 @@ namespace GalleRia.Core
                     _cache.ActiveTour.Save (t);
             
             } catch (Exception ex) {
+                t.Blogs = savedBlogs;
                 _logger.Error (string.Format ("UpdateTourAsync:{0}", ex));
                 return false;
             }
@@ -671,9 +672,9 @@ namespace GalleRia.Core
     {
         public int Compare (List<CalcPt> x, List<CalcPt> y)
         {
-            // Empty paths compare as equal to anything.
+            // Empty paths (no way found) sort after any other path.
             if (x.Count == 0 | y.Count == 0)
-                return 0;
+                return (x.Count == 0).CompareTo(y.Count == 0);
 
             return (x [x.Count - 1].Dst).CompareTo (y [y.Count - 1].Dst);
         }

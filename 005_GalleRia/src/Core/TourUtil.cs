@@ -89,8 +89,7 @@ namespace GalleRia.Core
 
             for (int trk = 0; trk < r.Tracks.Count; trk++)
             {
-                // A track with null Trackpoints throws here.
-                for (int p = 0; p < r.Tracks[trk].Trackpoints.Count; p++)
+                for (int p = 0; r.Tracks[trk].Trackpoints != null && p < r.Tracks[trk].Trackpoints.Count; p++)
                 {
                     LatLong track = new LatLong(r.Tracks[trk].Trackpoints[p].LatLong.Lat, r.Tracks[trk].Trackpoints[p].LatLong.Lng);
                     int dst = Calculations.DistanceMeters(pt, track);

@@ -91,9 +91,8 @@ namespace GalleRia.Core
             _logger.Info(string.Format("TrackingMgr GPS is {0} null", _geolocator != null ? "NOT" : "")); 
             try
             {
-                // GPS counts as unusable only when it is neither available nor enabled; either one
-                // alone lets the position request go ahead.
-                if (_geolocator == null || (!_geolocator.IsGeolocationAvailable && !_geolocator.IsGeolocationEnabled))
+                // GPS must be both available and enabled for the position request to go ahead.
+                if (_geolocator == null || (!_geolocator.IsGeolocationAvailable || !_geolocator.IsGeolocationEnabled))
                 {
                     resp.Status = "GPS not enbaled";
                     return resp;
@@ -141,9 +140,9 @@ namespace GalleRia.Core
                     resp.Status = "Error posting location";
                     return resp;
                 }
-                // r is never null from the overload below, so a failed post reaches this line with
-                // a Status set and no friend list.
-                return Map2GeoPosting(r);
+                // r is never null from the overload below, which has already mapped the reply; a
+                // failed post reaches this line with its Status set and no friend list.
+                return r;
             }
             catch (Exception e)
             {

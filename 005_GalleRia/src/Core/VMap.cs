@@ -164,21 +164,22 @@ namespace GalleRia.Core
                             parea.HazardType = context.HazardPOI.HazardType;
                             AddAreaToVMap(parea);
 
-                            //let's add the center point
+                            //let's add the center point, unless the hazard's own point marker is there
                             var area_bb = MapCalc.GetBounds(new Track(){Trackpoints = r.Area as List<Trackpoint>});
                             // Centre of the outline's bounding box, e.g. NE (60.2, 10.8) and SW
                             // (59.8, 10.4) give (60.0, 10.6). This is not the polygon centroid.
                             var hazard_center = new LatLong((area_bb.NorthEast.Lat + area_bb.SouthWest.Lat)/2.0, (area_bb.NorthEast.Lng + area_bb.SouthWest.Lng)/2.0);
-                        AddMarkerToVMap(new PMarker(
-                            r.WaypointID,
-                            hazard_center,
-                            r.POIType,
-                            VMapLayerType.Search,
-                            r.Title,
-                            r.Desc,
-                            r.Context,
-                            string.IsNullOrEmpty(r.ImageURL) ? null : r.ImageURL,
-                            false));
+                            if (r.LatLong == null || r.LatLong.Lat == 0 || r.LatLong.Lng == 0)
+                                AddMarkerToVMap(new PMarker(
+                                    r.WaypointID,
+                                    hazard_center,
+                                    r.POIType,
+                                    VMapLayerType.Search,
+                                    r.Title,
+                                    r.Desc,
+                                    r.Context,
+                                    string.IsNullOrEmpty(r.ImageURL) ? null : r.ImageURL,
+                                    false));
                                 
                         }
             }
