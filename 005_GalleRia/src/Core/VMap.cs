@@ -170,16 +170,16 @@ namespace GalleRia.Core
                             // (59.8, 10.4) give (60.0, 10.6). This is not the polygon centroid.
                             var hazard_center = new LatLong((area_bb.NorthEast.Lat + area_bb.SouthWest.Lat)/2.0, (area_bb.NorthEast.Lng + area_bb.SouthWest.Lng)/2.0);
                             if (r.LatLong == null || r.LatLong.Lat == 0 || r.LatLong.Lng == 0)
-                                AddMarkerToVMap(new PMarker(
-                                    r.WaypointID,
-                                    hazard_center,
-                                    r.POIType,
-                                    VMapLayerType.Search,
-                                    r.Title,
-                                    r.Desc,
-                                    r.Context,
-                                    string.IsNullOrEmpty(r.ImageURL) ? null : r.ImageURL,
-                                    false));
+                        AddMarkerToVMap(new PMarker(
+                            r.WaypointID,
+                            hazard_center,
+                            r.POIType,
+                            VMapLayerType.Search,
+                            r.Title,
+                            r.Desc,
+                            r.Context,
+                            string.IsNullOrEmpty(r.ImageURL) ? null : r.ImageURL,
+                            false));
                                 
                         }
             }
