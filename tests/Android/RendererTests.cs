@@ -2,7 +2,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
+using Android.Text;
 using Android.Views;
+using Android.Widget;
 using EvbeRix;
 using GalleRia.Core;
 using GalleRia.UI;
@@ -10,6 +12,8 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 using Tour = GalleRia.Core.Tour;
+using Entry = Xamarin.Forms.Entry;
+using Editor = Xamarin.Forms.Editor;
 
 namespace Android.Tests
 {
@@ -125,6 +129,36 @@ namespace Android.Tests
             google.PerformInfoWindowClick(vail);
             Assert.True(vail.IsInfoWindowShown);
             Assert.Equal((32.05, -110.71), (map.SelectedMarkerPos.Latitude, map.SelectedMarkerPos.Longitude));
+        }
+
+        [Fact]
+        public async Task SearchDetailMapGivenItsPlaceBeforeItsLayoutCentresThereOnceReady()
+        {
+            var map = new CustomSearchDetailMap();
+            var renderer = Registrar.Registered.GetHandler<IVisualElementRenderer>(typeof(CustomSearchDetailMap));
+            renderer.SetElement(map);
+            map.TourBounds = new TourBoundsByCenterAndZoom(new GalleRia.Service.LatLong(31.98, -110.3), 15);
+            map.Tour = await Global.TourMgr.GetTour(1, true);
+
+            renderer.View.Layout(0, 0, 1080, 1920);
+            var google = ((MapView)((ViewGroup)renderer.View).GetChildAt(0)).Map;
+            Assert.Equal((31.98, -110.3, 15f), (google.CameraPosition.Target.Latitude, google.CameraPosition.Target.Longitude, google.CameraPosition.Zoom));
+        }
+    }
+
+    [Collection("phone")]
+    public class TextRendererTests
+    {
+        [Fact]
+        public void EntriesAndEditorsKeepTheTextKeyboardWithTheirCapitals()
+        {
+            var entry = Registrar.Registered.GetHandler<IVisualElementRenderer>(typeof(Entry));
+            entry.SetElement(new Entry());
+            var editor = Registrar.Registered.GetHandler<IVisualElementRenderer>(typeof(Editor));
+            editor.SetElement(new Editor());
+
+            Assert.Equal(InputTypes.ClassText | InputTypes.TextFlagCapWords, ((EditText)((ViewGroup)entry.View).GetChildAt(0)).InputType);
+            Assert.Equal(InputTypes.ClassText | InputTypes.TextFlagMultiLine | InputTypes.TextFlagCapSentences, ((EditText)((ViewGroup)editor.View).GetChildAt(0)).InputType);
         }
     }
 }

@@ -90,6 +90,7 @@ namespace EvbeRix
 
         protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
+            base.OnElementPropertyChanged(sender, e);
             lock (queue)
             {
                 // Changes that arrive before the first layout are dropped rather than queued.

@@ -13,8 +13,8 @@ namespace EvbeRix
 
             if (Control != null)
             {
-                // Replaces the whole input type, so other flags set by the base renderer are lost.
-                Control.InputType = InputTypes.TextFlagCapSentences;
+                // Added to the input type the base renderer set (text class, multi-line).
+                Control.InputType |= InputTypes.TextFlagCapSentences;
             }
         }
     }

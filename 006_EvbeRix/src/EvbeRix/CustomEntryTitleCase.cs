@@ -14,9 +14,8 @@ namespace EvbeRix
 
             if (Control != null)
             {
-                // Replaces the whole input type, so other flags set by the base renderer, such as
-                // the text class, are lost.
-                Control.InputType = InputTypes.TextFlagCapWords;
+                // Added to the input type the base renderer set, such as the text class.
+                Control.InputType |= InputTypes.TextFlagCapWords;
             }
         }
     }

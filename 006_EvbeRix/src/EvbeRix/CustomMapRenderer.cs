@@ -158,6 +158,7 @@ namespace EvbeRix
 
 		protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
+			base.OnElementPropertyChanged(sender, e);
 			MapView _mapView = Control as MapView; //Instance of current MapReader
 			if (_mapView == null | _googleMap == null)
 			{

@@ -72,9 +72,9 @@ namespace EvbeRix
 		{
 			IGeolocator locator = CrossGeolocator.Current;
 
-			// If location was disabled after starting, listening is not stopped and the handlers
-			// stay attached.
-			if (locator != null && locator.IsGeolocationAvailable && locator.IsGeolocationEnabled)
+			// Stopped even if location was disabled after starting, so the handlers do not stay
+			// attached.
+			if (locator != null)
 			{
 				locator.StopListening();
 				locator.PositionChanged -= g_PositionChanged;

@@ -199,9 +199,9 @@ namespace EvbeRix
                             try
                             {
                                 // Get2XBitmapFromAsset returns null for a missing asset rather
-                                // than throwing, so success is set even when the file is absent.
+                                // than throwing, so success is set only when an icon was loaded.
                                 options.SetIcon(Get2XBitmapFromAsset(filename));
-                                success = true;
+                                success = options.Icon != null;
                             }
                             catch { }
                         }
@@ -341,7 +341,8 @@ namespace EvbeRix
 
 			try
 			{
-                bitmap = BitmapFactory.DecodeStream(Android.App.Application.Context.Assets.Open(filePath));
+                using (var stream = Android.App.Application.Context.Assets.Open(filePath))
+                    bitmap = BitmapFactory.DecodeStream(stream);
 			}
 			catch (Exception)
 			{
@@ -360,7 +361,8 @@ namespace EvbeRix
 
 			try
 			{
-				bitmap = BitmapFactory.DecodeStream(Android.App.Application.Context.Assets.Open(filePath));
+				using (var stream = Android.App.Application.Context.Assets.Open(filePath))
+					bitmap = BitmapFactory.DecodeStream(stream);
 			}
 			catch (Exception)
 			{
