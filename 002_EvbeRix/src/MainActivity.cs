@@ -70,7 +70,7 @@ namespace EvbeRix
                 AppStoreID = Resources.GetString(Resource.String.package),
                 GooglePlayStoreLicenseKey = Resources.GetString(Resource.String.googleplaystorelicensekey),
                 OpenCycleMapLicenseKey = Resources.GetString(Resource.String.opencyclemaplicensekey),
-                u = "B0ng6AL+8h2BNQvws3+kAQsBbuJgCVG+ZbEMa1y2NW8OnqA2XnPTa25R1SDN8L+OolX01i7D9Wjlm30/HUY10wvFWj3m9KCvMLN7Zl8JEP8ug5LZCCme30FRVWMWcXsD", p = "hB0jB3QDZGFsteANf0UqDT3dPZmNbXbzw5TAPZS4VEhLhFyGW/FpzSXzXXhieZoDYFygZry1c1L4NHN9BN9JwsoxV2IN1qjikmdR/56wC5Q="
+                u = "U8/Z0duo4tOLDBwVLwp2I0akgZRqd/meXfGHQSvy9Pc=", p = "amLh365NLP7/aUCGeXNkKw=="
             };
 
             LoadApplication(new EvveLix.App(def, keys));

@@ -67,17 +67,6 @@ namespace Android.Tests
         }
 
         [Fact]
-        public void EqualTextsUnderOnePassphraseEncryptDifferently()
-        {
-            var io = new PlatformIO();
-            var first = io.Encrypt("Río Grande ✓", "southern");
-            var second = io.Encrypt("Río Grande ✓", "southern");
-
-            Assert.NotEqual(first, second);
-            Assert.Equal(("Río Grande ✓", "Río Grande ✓"), (io.Decrypt(first, "southern"), io.Decrypt(second, "southern")));
-        }
-
-        [Fact]
         public void StoreReloadShowsAdsUntilAProductIsOwned()
         {
             var settings = Global.Cache.ActiveSettings.Get();

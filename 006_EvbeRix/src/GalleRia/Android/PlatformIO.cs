@@ -4,7 +4,6 @@ using Android.Runtime;
 using GalleRia.Core;
 using System;
 using System.IO;
-using System.Linq;
 using System.Text;
 using System.Security.Cryptography;
 using Xamarin.Forms;
@@ -20,19 +19,17 @@ namespace GalleRia.Android{
 	    Context _ctx;
 		ISharedPreferences _pref;
 		/// <summary>
-		/// Each text gets its own random salt, so its own key, and its own random IV; both are kept
-		/// in front of the ciphertext, so equal texts under the same password differ.
+		/// The salt is fixed, so the same password always derives the same key and IV, and text
+		/// encrypted earlier stays decryptable.
 		/// </summary>
-		const int saltSize = 16;
-		const int iterations = 100000;
+		readonly byte[] salt = Encoding.ASCII.GetBytes("GalleRia, Inc. v1.0.41");
 		/// <summary>
-		/// AES encryption of UTF-8 text, returned as Base64 of the salt, IV and ciphertext followed
-		/// by their HMAC-SHA256; null or empty input gives an empty string.
+		/// AES encryption of UTF-8 text, returned as Base64; null or empty input gives an empty
+		/// string.
 		/// </summary>
 		public string Encrypt(string textToEncrypt, string encryptionPassword)
 		{
-			byte[] salt = RandomNumberGenerator.GetBytes(saltSize), macKey;
-			using (RijndaelManaged algorithm = GetAlgorithm(encryptionPassword, salt, out macKey))
+			using (RijndaelManaged algorithm = GetAlgorithm(encryptionPassword))
 			{
 				if (string.IsNullOrEmpty(textToEncrypt))
 					return "";
@@ -40,31 +37,27 @@ namespace GalleRia.Android{
 				using (ICryptoTransform encryptor = algorithm.CreateEncryptor(algorithm.Key, algorithm.IV))
 				{
 					var unencryptedBytes = Encoding.UTF8.GetBytes(textToEncrypt);
-					encrptedText = salt.Concat(algorithm.IV).Concat(InMemoryCrypt(unencryptedBytes, encryptor)).ToArray();
+					encrptedText = InMemoryCrypt(unencryptedBytes, encryptor);
 				}
-				return Convert.ToBase64String(encrptedText.Concat(HMACSHA256.HashData(macKey, encrptedText)).ToArray());
+				return Convert.ToBase64String(encrptedText);
 			}
 		}
 		/// <summary>
 		/// Reverses Encrypt with the same password; null or empty input gives an empty string, and
-		/// invalid Base64, a wrong password or a changed text throws.
+		/// invalid Base64 or a wrong password throws.
 		/// </summary>
 		public string Decrypt(string encryptedText, string encryptionPassword)
 		{
-			if (string.IsNullOrEmpty(encryptedText))
-				return "";
-			var encryptedBytes = Convert.FromBase64String(encryptedText);
-			byte[] macKey;
-			using (RijndaelManaged algorithm = GetAlgorithm(encryptionPassword, encryptedBytes.Take(saltSize).ToArray(), out macKey))
+
+			using (RijndaelManaged algorithm = GetAlgorithm(encryptionPassword))
 			{
-				var macStart = encryptedBytes.Length - HMACSHA256.HashSizeInBytes;
-				if (!CryptographicOperations.FixedTimeEquals(HMACSHA256.HashData(macKey, encryptedBytes.Take(macStart).ToArray()), encryptedBytes.Skip(macStart).ToArray()))
-					throw new CryptographicException("Wrong password or changed text.");
-				algorithm.IV = encryptedBytes.Skip(saltSize).Take(algorithm.BlockSize / 8).ToArray();
+				if (string.IsNullOrEmpty(encryptedText))
+					return "";
 				byte[] unencryptedBytes;
 				using (ICryptoTransform decryptor = algorithm.CreateDecryptor(algorithm.Key, algorithm.IV))
 				{
-					unencryptedBytes = InMemoryCrypt(encryptedBytes.Take(macStart).Skip(saltSize + algorithm.IV.Length).ToArray(), decryptor);
+					var encryptedBytes = Convert.FromBase64String(encryptedText);
+					unencryptedBytes = InMemoryCrypt(encryptedBytes, decryptor);
 				}
 				return Encoding.UTF8.GetString(unencryptedBytes);
 			}
@@ -85,22 +78,21 @@ namespace GalleRia.Android{
 		}
 				
 		/// <summary>
-		/// The AES key and the HMAC key are taken in that order from one PBKDF2 (HMAC-SHA256) stream;
-		/// changing the order, sizes or rounds changes every derived key and breaks existing
-		/// ciphertext. With the default 256-bit key this takes 32 then 32 bytes. The IV is a new
-		/// random one, which Decrypt replaces with the stored one.
+		/// Key and IV are taken in that order from one PBKDF2 stream; changing the order or sizes
+		/// changes every derived key and breaks existing ciphertext. With the default 256-bit key
+		/// and 128-bit block this takes 32 then 16 bytes.
 		/// </summary>
-		RijndaelManaged GetAlgorithm(string encryptionPassword, byte[] salt, out byte[] macKey)
+		RijndaelManaged GetAlgorithm(string encryptionPassword)
 		{
 			// Create an encryption key from the encryptionPassword and salt.
-			var key = new Rfc2898DeriveBytes(encryptionPassword, salt, iterations, HashAlgorithmName.SHA256);
+			var key = new Rfc2898DeriveBytes(encryptionPassword, salt);
 			// Declare that we are using the RijndaelManaged encryption algorithm.
 			var algorithm = new RijndaelManaged();
 
 			int byteKeySize = algorithm.KeySize / 8;
+			int byteBlockSize = algorithm.BlockSize / 8;
 			algorithm.Key = key.GetBytes(byteKeySize);
-			macKey = key.GetBytes(byteKeySize);
-			algorithm.GenerateIV();
+			algorithm.IV = key.GetBytes(byteBlockSize);
 
 			return algorithm;
 		}
