@@ -167,7 +167,8 @@ namespace Stubs
                 case "GET poi":
                     POIType pt = (POIType)Enum.Parse(typeof(POIType), q["POIType"], true);
                     return new Reply(200, _store.POIs.Where(p => p.Typ == pt && (q["NELat"] == null ||
-                        p.Loc.Lat <= double.Parse(q["NELat"]) && p.Loc.Lat >= double.Parse(q["SWLat"]) && p.Loc.Lng <= double.Parse(q["NELng"]) && p.Loc.Lng >= double.Parse(q["SWLng"]))).ToList());
+                        p.Loc.Lat <= double.Parse(q["NELat"], CultureInfo.InvariantCulture) && p.Loc.Lat >= double.Parse(q["SWLat"], CultureInfo.InvariantCulture)
+                        && p.Loc.Lng <= double.Parse(q["NELng"], CultureInfo.InvariantCulture) && p.Loc.Lng >= double.Parse(q["SWLng"], CultureInfo.InvariantCulture))).ToList());
                 case "GET bikeshare":
                     return new Reply(200, _store.BikeShares);
                 case "GET bikeshare/city":
@@ -462,7 +463,7 @@ namespace Stubs
             if (t == null || !CanSee(t, user, t.Visibility))
                 return new TourResult();
             DateTime d;
-            if (since != null && DateTime.TryParse(since, CultureInfo.CurrentCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out d)
+            if (since != null && DateTime.TryParse(since, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out d)
                 && t.Updated_on.AddTicks(-(t.Updated_on.Ticks % TimeSpan.TicksPerSecond)) <= d)
                 return new TourResult { useCached = true };
             var c = Clone(t);

@@ -70,8 +70,33 @@ namespace Core.Tests
             var back = new SettingsManager(_io).Get();
 
             Assert.Equal(("1.2", 30, TileProvider.OpenCycleMapTranport, false), (back.version, back.trackingIntervalSeconds, back.tileProvider, back.showAds));
-            // The position is kept to two decimals.
-            Assert.Equal((32.72, -117.16), (back.lastKnownPosition.Latitude, back.lastKnownPosition.Longitude));
+            Assert.Equal((32.71574, -117.16108), (back.lastKnownPosition.Latitude, back.lastKnownPosition.Longitude));
+        }
+
+        [Theory]
+        [InlineData("https://service.example/api/Tour?Ref=A", "https://service.example/api/Tour?Ref=B")]
+        [InlineData("https://service.example/api/tour?id=1", "https://service.example/api/tour/id/1")]
+        public void CachedObjectsOfDifferentUrisKeepTheirOwnFiles(string uri, string other)
+        {
+            var objects = new CachedObjectManager<Tour>(_io);
+            objects.Save(uri, new Tour { TourID = 1, Name = "first" });
+            objects.Save(other, new Tour { TourID = 2, Name = "second" });
+
+            Assert.Equal("first", objects.Get(uri).Name);
+            Assert.Equal("second", objects.Get(other).Name);
+        }
+
+        [Fact]
+        public void ClearDeletesTheSitesSavedImages()
+        {
+            var images = new CachedImageManager(_io);
+            images.Save("https://tiles.example/cycle/15/1/2.png", new byte[] { 1 });
+            images.Save("https://tiles.example/cycle/15/1/3.png", new byte[] { 2 });
+            images.Save("https://other.example/a.png", new byte[] { 3 });
+
+            Assert.Equal(2, images.Clear("https://tiles.example/"));
+            Assert.Null(images.Get("https://tiles.example/cycle/15/1/2.png"));
+            Assert.Equal(new byte[] { 3 }, images.Get("https://other.example/a.png"));
         }
 
         [Fact]
@@ -128,6 +153,17 @@ namespace Core.Tests
             Assert.False(fm.IsFavorite(7));
             Assert.False(cache.Tours.Get(7, false).IsFavorite);
             Assert.Equal(new[] { "7:add", "7:remove" }, server.Calls);
+        }
+
+        [Fact]
+        public async Task FirstFavouriteStartsAListNotYetFetched()
+        {
+            var (fm, server, cache) = Favorites(true);
+            cache.ActiveUser.Save(new ActiveUser { profile = new vwProfileFull { UserID = 3 }, favorites = null });
+
+            Assert.True(await fm.ToggleFavoriteAsync(7));
+            Assert.True(fm.IsFavorite(7));
+            Assert.Equal(new[] { "7:add" }, server.Calls);
         }
 
         [Fact]

@@ -52,6 +52,7 @@ namespace Core.Tests
             Assert.Equal("", Urls.MakeThumbnailPreviewUrl(null));
             Assert.Equal(img + "map42P.jpg", Urls.MakePurchasedPreviewUrl(img + "map42T.jpg"));
             Assert.Equal(img + "logo_7P.jpg", Urls.MakePurchasedPreviewUrl(img + "logo_7.png"));
+            Assert.Equal(img + "logo_7.jpg", Urls.MakePurchasedPreviewUrl(img + "logo_7.jpg"));
             Assert.Equal(img + "map42.png", Urls.MakeFullPreviewUrl(img + "map42T.jpg"));
             Assert.Equal(img + "map42.gif", Urls.MakeFullPreviewUrl(img + "map42.gif"));
         }
@@ -70,6 +71,7 @@ namespace Core.Tests
         [Theory]
         [InlineData("See https://www.bikes.example/shop for hours", true, "https://www.bikes.example/shop")]
         [InlineData("Visit www.bikes.example today", true, "http://www.bikes.example")]
+        [InlineData("Maps at https://bikes.example/routes now", true, "https://bikes.example/routes")]
         [InlineData("No site here", false, "")]
         public void WebAddressesAreFound(string text, bool ok, string expected)
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -193,6 +194,29 @@ namespace Service.Tests
             var detail = await search.GetDetailAsync(camps.Places[0].WaypointID);
             Assert.Equal("(520) 555-0103", detail.formatted_phone_number);
             Assert.Equal(Category.Camping, search.GetCategory(detail.types));
+        }
+
+        [Fact]
+        public async Task ADecimalCommaLocaleStillFindsPlacesAndPOIsAndKeepsTheCachedTour()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                await SignIn(Rider, RiderPassword);
+                var camps = await new SearchMgr("", _client).SearchAsync(new Query { Center = new LatLong(32.0479, -110.712), Categories = { Category.Camping } });
+                Assert.Equal("Colossal Cave Mountain Park Campground", camps.Places.Select(p => p.Title).FirstOrDefault());
+                Assert.Equal(new[] { "Southern Tier Outfitters" }, (await _client.GetPOIs(32.3, -110.9, 32.2, -111.0, "Sponsored")).Select(p => p.Nam));
+
+                var t = await _tourMgr.GetTour(1, true);
+                t.Name = "kept in cache";
+                _cache.Tours.Save(t, true);
+                Assert.Equal("kept in cache", (await _tourMgr.GetTour(1, true)).Name);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

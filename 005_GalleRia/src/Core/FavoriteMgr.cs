@@ -84,6 +84,9 @@ namespace GalleRia.Core
 
                 if (!removeIt)
                 {
+                    // A list not yet fetched is null, so the first favourite starts a new one.
+                    if (u.favorites == null)
+                        u.favorites = new List<TourFavorite>();
                     u.favorites.Add(new TourFavorite()
                     {
                         TourID = tourID,

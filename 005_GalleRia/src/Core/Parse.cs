@@ -20,7 +20,7 @@ namespace GalleRia.Core
             found = "";
 
             // Look for any web address
-            if (FindPattern(@"\b(https?:\/\/(?:www\.)[^\s\.]+\.[^\s]{2,}|www\.[^\s]+\.[^\s]{2,})\b", text, out found))
+            if (FindPattern(@"\b(https?:\/\/(?:www\.)?[^\s\.]+\.[^\s]{2,}|www\.[^\s]+\.[^\s]{2,})\b", text, out found))
             {
                 // Make sure the address is well formed
                 try

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using GalleRia.Service;
@@ -111,12 +112,12 @@ namespace GalleRia.Core
                     //search by category (place type)
                     var cat = this.GetCategoryList(q);
                     // Place types are joined with '|', e.g. "lodging|campground|rv_park".
-                    placesUri = new Uri(String.Format(placesSearchCategoryUriTemplate, q.Center.Lat, q.Center.Lng, string.Join("|", cat), this._lic));
+                    placesUri = new Uri(String.Format(CultureInfo.InvariantCulture, placesSearchCategoryUriTemplate, q.Center.Lat, q.Center.Lng, string.Join("|", cat), this._lic));
                 }
                 else
                 {
                     //search by words
-                    placesUri = new Uri(String.Format(placesSearchKeywordUriTemplate, q.Center.Lat, q.Center.Lng, q.Words, this._lic));
+                    placesUri = new Uri(String.Format(CultureInfo.InvariantCulture, placesSearchKeywordUriTemplate, q.Center.Lat, q.Center.Lng, Uri.EscapeDataString(q.Words), this._lic));
                 }
 
                 // The request times out after 15 seconds.
@@ -318,8 +319,8 @@ namespace GalleRia.Core
             r.url = g.url;
             r.website = g.website;
 
-            // Replaces the empty list made above and may set it to null.
-            r.types = g.types;
+            // A response without types keeps the empty list made above.
+            r.types = g.types ?? r.types;
             if (g.photos != null)
             {
                 foreach (Photo photo in g.photos)
@@ -344,6 +345,7 @@ namespace GalleRia.Core
                     {
                         rating = review.rating,
                         author_name = review.author_name,
+                        author_url = review.author_url,
                         text = review.text,
                         time = review.time
                     });

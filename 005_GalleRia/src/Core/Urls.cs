@@ -14,9 +14,8 @@ namespace GalleRia.Core
             // Example: ".../map.png" becomes ".../mapT.jpg". The first ".png" anywhere in the
             // string is used.
             var i = mapPreviewUrl.IndexOf(".png", System.StringComparison.OrdinalIgnoreCase);
-            // Marker images are returned as they are. A "/markers/" at index 0 is not caught by
-            // the > 0 test.
-            if (mapPreviewUrl.IndexOf("/markers/", System.StringComparison.OrdinalIgnoreCase) > 0)
+            // Marker images are returned as they are, a relative "/markers/..." path included.
+            if (mapPreviewUrl.IndexOf("/markers/", System.StringComparison.OrdinalIgnoreCase) >= 0)
             {
                 return mapPreviewUrl;
             }
@@ -41,9 +40,10 @@ namespace GalleRia.Core
             }
             if (mapPreviewUrl.IndexOf("logo_", System.StringComparison.OrdinalIgnoreCase) > 0)
             {
-                // If a "logo_" URL has no ".png", i is -1 and Substring throws.
+                // A "logo_" URL with no ".png" goes on to the "T.jpg" rule below.
                 var i = mapPreviewUrl.IndexOf(".png", System.StringComparison.OrdinalIgnoreCase);
-                return string.Format("{0}P.jpg", mapPreviewUrl.Substring(0, i));
+                if (i >= 0)
+                    return string.Format("{0}P.jpg", mapPreviewUrl.Substring(0, i));
             }
             var j = mapPreviewUrl.IndexOf("T.jpg", System.StringComparison.OrdinalIgnoreCase);
             if (j >= 0)

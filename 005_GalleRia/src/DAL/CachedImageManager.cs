@@ -45,16 +45,16 @@ namespace GalleRia.DAL
 
 
         /// <summary>
-        /// Lists and deletes in Cache storage while Save writes to Permenant, and the return value
-        /// is always 0.
+        /// Deletes the site's images from Permenant storage, where Save writes them, and returns
+        /// how many were deleted.
         /// </summary>
         public int Clear(string site)
         {
-            List<string> files = _platformIO.ListFiles(FilePersistence.Cache, makeFileName(site));
+            List<string> files = _platformIO.ListFiles(FilePersistence.Permenant, makeFileName(site));
             foreach (string file in files)
-                _platformIO.DeleteFile(file, FilePersistence.Cache);
+                _platformIO.DeleteFile(file, FilePersistence.Permenant);
 
-            return 0;
+            return files.Count;
         }
 
         public string makeFileName(string s)

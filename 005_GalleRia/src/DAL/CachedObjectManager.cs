@@ -59,9 +59,9 @@ namespace GalleRia.DAL
             else if (s.StartsWith(badSite2))
                 s = s.Substring(badSite2.Length);
 
-            // Only lowercase letters and digits survive, so "Abc/1" becomes "_bc_1"; URIs
-            // differing only in those characters share one file.
-            return Regex.Replace(s, @"[^0-9a-z]", "_");
+            // Lowercase letters and digits are kept and any other character becomes "_" and its
+            // four-digit hex code, so "Abc/1" becomes "_0041bc_002f1" and no two URIs share a file.
+            return Regex.Replace(s, @"[^0-9a-z]", m => string.Format("_{0:x4}", (int)m.Value[0]));
         }
 
     }

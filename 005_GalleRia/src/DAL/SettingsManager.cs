@@ -93,9 +93,8 @@ namespace GalleRia.DAL
             // With no position the old stored location is kept, not cleared.
             if (s.lastKnownPosition != null)
             {
-                // The F format keeps two decimals, so 51.50733 is saved as 51.51; reading back
-                // gives the rounded value.
-                _platformIO.PutSetting(SettingKey.lastKnownLocation.ToString(), string.Format(CultureInfo.InvariantCulture, "{0:F},{1:F}", s.lastKnownPosition.Latitude, s.lastKnownPosition.Longitude));
+                // The R format round-trips, so reading back gives the same position.
+                _platformIO.PutSetting(SettingKey.lastKnownLocation.ToString(), string.Format(CultureInfo.InvariantCulture, "{0:R},{1:R}", s.lastKnownPosition.Latitude, s.lastKnownPosition.Longitude));
             }
         }
     }

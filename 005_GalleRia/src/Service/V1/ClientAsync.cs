@@ -3,6 +3,7 @@ namespace GalleRia.Service.V1
     using GalleRia.Core;
     using Newtonsoft.Json;
     using System;
+    using System.Globalization;
     using System.Net;
     using System.Net.Http;
     using System.Text;
@@ -76,17 +77,15 @@ namespace GalleRia.Service.V1
         public async Task<TourResult> GetTourSinceAsync(int id, bool includeRoute, DateTime since)
         {
 
-            // since.ToString() uses the device's culture and is not escaped, so the server sees a
-            // local date format.
-            string ep = string.Format("api/v1/Tour?id={0}&IncludeRoute={1}&updatedSince={2}", id, includeRoute, since.ToString());
+            // The date is written in the invariant culture and escaped, whatever the device's locale.
+            string ep = string.Format("api/v1/Tour?id={0}&IncludeRoute={1}&updatedSince={2}", id, includeRoute, Uri.EscapeDataString(since.ToString(CultureInfo.InvariantCulture)));
             return (TourResult)await GetHttpAsync(ep, "GET", typeof(TourResult), true,
                 includeRoute ? _timeoutLong : _timeoutShort);
         }
 
         public async Task<HttpResponseMessage> AddRemoveFavoriteAsync(int TourID, string action)
         {
-             // The body is the JSON string "", sent only so PUT has content to carry the cookie
-             // header.
+             // The body is the JSON string "", sent only so PUT has content.
              return  await SendHttpAsync(string.Format("api/v1/Tour?ID={0}&Action={1}", TourID, action), 
                 HttpMethod.Put, JsonConvert.SerializeObject(""), true, _timeoutShort);         
         }
@@ -399,9 +398,9 @@ namespace GalleRia.Service.V1
 
         public async Task<List<POI>> GetPOIs(double NELat, double NELng, double SWLat, double SWLng, string POIType)
         {
-            // Coordinates are formatted with the current culture, so a locale using a decimal
-            // comma sends values like "51,5".
-            string ep = string.Format("api/v1/POI?NELat={0}&NELng={1}&SWLat={2}&SWLng={3}&POIType={4}", 
+            // Coordinates are formatted in the invariant culture, so a locale using a decimal
+            // comma still sends values like "51.5".
+            string ep = string.Format(CultureInfo.InvariantCulture, "api/v1/POI?NELat={0}&NELng={1}&SWLat={2}&SWLng={3}&POIType={4}", 
                 NELat,NELng,SWLat,SWLng,POIType);
             return (List<POI>)await GetHttpAsync(ep, "GET", typeof(List<POI>), false, _timeoutShort);
         }
@@ -602,10 +601,9 @@ namespace GalleRia.Service.V1
                     HttpContent cont = new StringContent(jsonBody, Encoding.UTF8, "application/json");
                     if (auth)
                     {
-                         // For PUT and POST the cookie is added to the content headers, not the
-                         // request headers, so it is only sent when there is a body; all callers
-                         // here pass one.
-                         cont.Headers.Add("Cookie", string.Format(".ASPXAUTH={0}", _aspxAuthTicket));
+                         // Cookie is a request header, so it goes on the client's request headers,
+                         // not the content's.
+                         client.DefaultRequestHeaders.Add("Cookie", string.Format(".ASPXAUTH={0}", _aspxAuthTicket));
                     }
                     response = await client.PutAsync(url, cont);
                 }
@@ -614,7 +612,7 @@ namespace GalleRia.Service.V1
                     HttpContent cont = new StringContent(jsonBody, Encoding.UTF8, "application/json");
                     if (auth)
                     {
-                         cont.Headers.Add("Cookie", string.Format(".ASPXAUTH={0}", _aspxAuthTicket));
+                         client.DefaultRequestHeaders.Add("Cookie", string.Format(".ASPXAUTH={0}", _aspxAuthTicket));
                     }
                     response = await client.PostAsync(url, cont);
                 }
