@@ -60,7 +60,8 @@ namespace App.Tests
                         Svc(1, "3", logo: "http://img.example/logo_1.png"),
                         Svc(4, null),
                         Svc(2, "1", preview: "http://img.example/map2.png"),
-                        Svc(3, "2", storeID: "st.full") } });
+                        Svc(3, "2", storeID: "st.full"),
+                        Svc(5, "none") } });
                 }, out fake);
                 var list = new EvveLix.TourListViewModel(new EvdeNor.TourMgr(client, Global.Cache), null, new PurchaseMgr(client, Global.Cache), null,
                     TourMenuItem(0), 20, false);
@@ -68,10 +69,11 @@ namespace App.Tests
                 await list.ExecuteLoadItemsCommand();
 
                 Assert.Equal("evvelix", asked.Tags);
-                Assert.Equal(new[] { 2, 3, 1, 4 }, list.Tours.Select(t => t.TourID));   // no order tag: kept, last
+                Assert.Equal(new[] { 2, 3, 1, 4, 5 }, list.Tours.Select(t => t.TourID));   // no or no integer order tag: both kept, last
                 // Free routes count as purchased and get the purchased preview; the unbought one keeps the thumbnail.
                 Assert.Equal(new[] { "http://img.example/map2P.jpg", "http://www.routeguide.example/images/noroute_150t.jpg",
-                                     "http://img.example/logo_1P.jpg", "http://www.routeguide.example/images/noroute_150P.jpg" },
+                                     "http://img.example/logo_1P.jpg", "http://www.routeguide.example/images/noroute_150P.jpg",
+                                     "http://www.routeguide.example/images/noroute_150P.jpg" },
                              list.Tours.Select(t => t.ListPreviewURL.AbsoluteUri));
                 Assert.False(list.CanLoadMore);
             }
