@@ -51,7 +51,6 @@ namespace GalleRia.Service
         public bool HasPosts { get; set; } // if there is updated blog available (set via trigger)
         public DateTime Updated_on { get; set; }   // client - designed for mobile TourList (last updated locally); datetime2 for DattableSchema
 
-        // newly added
         public double Startposition_Lat { get; set; }
         public double Startposition_Long { get; set; }
         /// <summary>
