@@ -11,12 +11,12 @@ namespace EvbeRix
         /// </summary>
         public static class ResourceMenuIDs
         {
-            public static int ToResourceID(string f)
+            public static int ToResourceID(string fileName)
             {
                 // The folder and extension are dropped, so "icons/menuhelp.png" and "menuhelp"
                 // both match "menuhelp".
-                string tmp = Path.GetFileNameWithoutExtension(f);
-                switch (tmp)
+                string name = Path.GetFileNameWithoutExtension(fileName);
+                switch (name)
                 {
                 case "tourlistadventure":
                     return Resource.Drawable.tourlistadventure;
