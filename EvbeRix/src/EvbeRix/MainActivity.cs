@@ -79,7 +79,7 @@ namespace EvbeRix
             InitPurchaseManager( Resources.GetString(Resource.String.googleplaystorelicensekey));
 
             //init client cache
-            UrlImageViewHelper.BitmapHelper.Init(GalleRia.UI.Global.Cache as GalleRia.Core.ICacheManager, GalleRia.UI.Global.Logger);
+            UrlImageViewHelper.BitmapHelper.Init(GalleRia.UI.Global.Cache, GalleRia.UI.Global.Logger);
         }
 
         /// <summary>
