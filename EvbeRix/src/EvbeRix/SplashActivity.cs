@@ -26,8 +26,7 @@ namespace EvbeRix
 
             // The splash stays visible for about 500 ms before the main screen opens; awaiting
             // inside OnResume keeps the UI thread free during the pause.
-            Task startupWork = Task.Delay(500);
-            await Task.WhenAny(new[]{startupWork});
+            await Task.Delay(500);
             // NoHistory on this activity drops it from the back stack once the main screen starts,
             // so Back does not return to the splash.
             StartActivity(typeof(MainActivity));
