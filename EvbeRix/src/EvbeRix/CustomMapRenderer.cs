@@ -29,7 +29,7 @@ namespace EvbeRix
 		/// handlers also skip work until it is set.
 		/// </summary>
 		private bool _okToDraw = false;
-		private TileOverlay _customTileProvider = null;
+		private TileOverlay _tileOverlay = null;
 		private GoogleMap _googleMap = null;
 		private GeoListener _geoListener = null;
 
@@ -307,11 +307,11 @@ namespace EvbeRix
 		private void SetTileProvider(MapView _mapView, TileProvider tileProvider)
 		{
 			// Only one overlay is kept; the old one is removed before any new one is added.
-			if (_customTileProvider != null)
+			if (_tileOverlay != null)
 			{
-				_customTileProvider.Remove();
-				_customTileProvider.Visible = false;
-				_customTileProvider = null;
+				_tileOverlay.Remove();
+				_tileOverlay.Visible = false;
+				_tileOverlay = null;
 			}
 
 			if (tileProvider == TileProvider.Google)
@@ -340,7 +340,7 @@ namespace EvbeRix
 				// Z-index 0 keeps the tiles under the markers and polylines.
 				options.InvokeZIndex(0);
 
-				_customTileProvider = _googleMap.AddTileOverlay(options);
+				_tileOverlay = _googleMap.AddTileOverlay(options);
 			}
 		}
 
@@ -354,11 +354,11 @@ namespace EvbeRix
 				return;
 			}
 
-			var posLabel = new Xamarin.Forms.Maps.Position(pos.Latitude, pos.Longitude);
-			PlaceDistanceCalcMarketOnMap(posLabel, map);
+			var position = new Xamarin.Forms.Maps.Position(pos.Latitude, pos.Longitude);
+			PlaceDistanceCalcMarkerOnMap(position, map);
 		}
 
-		private void PlaceDistanceCalcMarketOnMap(Xamarin.Forms.Maps.Position pos, MapView _mapView)
+		private void PlaceDistanceCalcMarkerOnMap(Xamarin.Forms.Maps.Position pos, MapView _mapView)
 		{
 			var roadPos = _customMap.VMap.FindNearestPointOnRoute(new GalleRia.Core.Position { Latitude = pos.Latitude, Longitude = pos.Longitude });
 			// The raw press point is drawn, but the point snapped to the route is what gets
