@@ -98,9 +98,9 @@ namespace EvbeRix
 
 			// Offline tours are capped at zoom 15; the animation raises another CameraChange,
 			// which then takes the redraw branch at zoom 15.
-			if (_customMap.Tour != null && _customMap.Tour.UseOffline && e.Position.Zoom > 15f)
+			if (_customMap.Tour != null && _customMap.Tour.UseOffline && e.Position.Zoom > OfflineTourCalc.MaxZoom)
 			{
-				_googleMap.AnimateCamera(CameraUpdateFactory.NewLatLngZoom(e.Position.Target, 15f));
+				_googleMap.AnimateCamera(CameraUpdateFactory.NewLatLngZoom(e.Position.Target, OfflineTourCalc.MaxZoom));
 			}
 			else
 			{
