@@ -35,7 +35,7 @@ namespace EvbeRix
         private class QueuedEntry
         {
             public QueuedProp opcode;
-            public object o;
+            public object args;
         }
 
         Queue<QueuedEntry> queue;
@@ -99,7 +99,7 @@ namespace EvbeRix
                     if (_googleMap == null)
                     {
                         //map is not ready so put message on queue for processing when ready
-                        queue.Enqueue(new QueuedEntry() { opcode = QueuedProp.CurrentMapPos, o = e });
+                        queue.Enqueue(new QueuedEntry() { opcode = QueuedProp.CurrentMapPos, args = e });
                         return;
                     }
 
@@ -112,7 +112,7 @@ namespace EvbeRix
         {
             Position pos = _customBlogMap.CurrentMapPos;
             CenterOnLocation(pos, _customBlogMap.CameraFocusYOffset);
-            PlaceMakerOnMap(pos);
+            PlaceMarkerOnMap(pos);
         }
 
         private void CenterOnLocation(Position pos, int yOffset)
@@ -135,10 +135,10 @@ namespace EvbeRix
                 return;
 
             var pos = new Position(loc.Latitude, loc.Longitude);
-            PlaceMakerOnMap(pos);
+            PlaceMarkerOnMap(pos);
         }
 
-        private void PlaceMakerOnMap(Position pos)
+        private void PlaceMarkerOnMap(Position pos)
         {
             MapView m = (MapView)Control;
 
