@@ -47,20 +47,20 @@ namespace EvbeRix
 				// The IsListening check keeps the handlers from being attached twice.
 				if (locator != null && !locator.IsListening && locator.IsGeolocationAvailable && locator.IsGeolocationEnabled)
 				{
-					locator.PositionChanged += g_PositionChanged;
-					locator.PositionError += g_PositionError;
+					locator.PositionChanged += Locator_PositionChanged;
+					locator.PositionError += Locator_PositionError;
 					// Updates at most every 30 s and only after about 100 m of movement.
 					locator.StartListening(30000, 100, false);
 				}
 			}
 		}
 
-		void g_PositionChanged(object sender, Geolocator.Plugin.Abstractions.PositionEventArgs e)
+		void Locator_PositionChanged(object sender, Geolocator.Plugin.Abstractions.PositionEventArgs e)
 		{
 			// Position events can arrive off the UI thread; map calls must run on it.
 			Device.BeginInvokeOnMainThread(() =>
 			{
-				_googleMap.AnimateCamera(CameraUpdateFactory.NewLatLng(new LatLng(e.Position.Latitude, e.Position.Longitude)), new _cancelableCallback(_customMap, _mapView));
+				_googleMap.AnimateCamera(CameraUpdateFactory.NewLatLng(new LatLng(e.Position.Latitude, e.Position.Longitude)), new CancelableCallback(_customMap, _mapView));
 				if (_customMap != null && _customMap.VMap != null)
 				{
 					_customMap.VMap.DrawMapContent(_customMap.TourBounds, _mapView);
@@ -77,25 +77,25 @@ namespace EvbeRix
 			if (locator != null)
 			{
 				locator.StopListening();
-				locator.PositionChanged -= g_PositionChanged;
-				locator.PositionError -= g_PositionError;
+				locator.PositionChanged -= Locator_PositionChanged;
+				locator.PositionError -= Locator_PositionError;
 				locator = null;
 			}
 		}
 
-		void g_PositionError(object sender, Geolocator.Plugin.Abstractions.PositionErrorEventArgs e)
+		void Locator_PositionError(object sender, Geolocator.Plugin.Abstractions.PositionErrorEventArgs e)
 		{
 			Global.Logger.Error(string.Format("Geolocation error: {0}", e.Error));
 			return;
 		}
 
 
-		private class _cancelableCallback : Java.Lang.Object, GoogleMap.ICancelableCallback
+		private class CancelableCallback : Java.Lang.Object, GoogleMap.ICancelableCallback
 		{
 			CustomMap _customMap = null;
 			MapView _mapView = null;
 
-			public _cancelableCallback(CustomMap c, MapView m)
+			public CancelableCallback(CustomMap c, MapView m)
 			{
 				_customMap = c;
 				_mapView = m;
