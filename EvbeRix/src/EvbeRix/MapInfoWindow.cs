@@ -34,12 +34,12 @@ namespace EvbeRix
 			// tried next.
 			if (weather != null && weather.stationID > 0)
 			{
-				return GetInfoContents_Weather(this, p0, weather);
+				return GetInfoContents_Weather(p0, weather);
 			}
 			var hazard = Serialization.StringToObject(p0.Snippet, typeof(HazardContext)) as HazardContext;
 			if (hazard != null)
 			{
-				return GetInfoContents_Hazard(this, p0, hazard);
+				return GetInfoContents_Hazard(p0, hazard);
 			}
 			// Null here shows the default window with title and snippet.
 			return null;
@@ -63,12 +63,11 @@ namespace EvbeRix
 
 			if (ctx.Nearby != null && ctx.Nearby.Intersects != null && ctx.Nearby.Dst > 0)
 			{
-				// Despite the name, the value is in feet. Example: 300 feet gives "Approx 300
-				// feet"; 6336 feet gives "Approx 1.2 miles".
-				var meters = Convert.ToDouble(Calculations.MetersToFeet(ctx.Nearby.Dst));
-				var distanceFromRoute = (meters < 100 ? "Less than 100 feet from route" :
-				(meters < 530 ? string.Format("Approx {0} feet from route", Math.Round(meters / 100, 0, MidpointRounding.AwayFromZero) * 100) //round to nearest 100
-				: string.Format("Approx {0:F1} miles from route", meters / 5280)));
+				// Example: 300 feet gives "Approx 300 feet"; 6336 feet gives "Approx 1.2 miles".
+				var feet = Calculations.MetersToFeet(ctx.Nearby.Dst);
+				var distanceFromRoute = (feet < 100 ? "Less than 100 feet from route" :
+				(feet < 530 ? string.Format("Approx {0} feet from route", Math.Round(feet / 100, 0, MidpointRounding.AwayFromZero) * 100) //round to nearest 100
+				: string.Format("Approx {0:F1} miles from route", feet / 5280)));
 
 				var nearby = new TextView(Android.App.Application.Context);
 				nearby.Text = distanceFromRoute;
@@ -111,7 +110,7 @@ namespace EvbeRix
 			return info;
 		}
 
-		static Android.Views.View GetInfoContents_Hazard(MapInfoWindow instance, Marker p0, HazardContext ctx)
+		static Android.Views.View GetInfoContents_Hazard(Marker p0, HazardContext ctx)
 		{
 			if (ctx == null | p0 == null)
 			{
@@ -169,7 +168,7 @@ namespace EvbeRix
 			return info;
 		}
 
-		static Android.Views.View GetInfoContents_Weather(MapInfoWindow instance, Marker p0, Weather ctx)
+		static Android.Views.View GetInfoContents_Weather(Marker p0, Weather ctx)
 		{
 			if (ctx == null | p0 == null)
 			{
