@@ -70,7 +70,7 @@ namespace EvbeRix
 		{
 			string imageName;
 
-			MapView mapView2 = mapView as MapView;
+			MapView nativeMapView = mapView as MapView;
 			MarkerOptions options = new MarkerOptions();
 			BitmapDescriptor image;
 
@@ -122,12 +122,12 @@ namespace EvbeRix
                     imageName = "marker_bikeshare.png";
                     if (!string.IsNullOrEmpty(m.Context))
                     {
-                        int precision = 0;
+                        int variant = 0;
                         // A numeric context picks a numbered variant, so "3" gives
                         // "marker_bikeshare3.png"; any other text keeps the plain icon.
-                        if (Int32.TryParse(m.Context, out precision))
+                        if (Int32.TryParse(m.Context, out variant))
                         {
-							imageName = string.Format("marker_bikeshare{0}.png", precision);
+							imageName = string.Format("marker_bikeshare{0}.png", variant);
 						}
                     }
 					options.SetIcon(Get2XBitmapFromAsset(imageName));
@@ -149,7 +149,7 @@ namespace EvbeRix
 							options.SetIcon(image);
 							// Rotation is worked out against the camera bearing at the moment the
 							// marker is added, so it is not updated when the map turns later.
-							options.SetRotation(GalleRia.Core.Calculations.WindDegreesToMapBearing(Convert.ToSingle(w.winddeg), Convert.ToSingle(mapView2.Map.CameraPosition.Bearing)));
+							options.SetRotation(GalleRia.Core.Calculations.WindDegreesToMapBearing(Convert.ToSingle(w.winddeg), Convert.ToSingle(nativeMapView.Map.CameraPosition.Bearing)));
 							options.SetSnippet(m.Context);
 
 							// A centred anchor and a flat marker keep the arrow pivoting about its
@@ -251,24 +251,22 @@ namespace EvbeRix
                     break;
             }
 
-			var m2 = mapView2.Map.AddMarker(options);
-			return m2;
+			return nativeMapView.Map.AddMarker(options);
 		}
 
 		public object AddTrackToPlatformMap(GalleRia.Core.Track track, object mapView)
 		{
 			// Colours are ARGB with alpha 0x7F, about half transparent: magenta for planning
 			// tracks, blue for all others.
-			PolylineOptions polylineOptionType = track.TrackType == GalleRia.Core.TrackType.Planning ? new PolylineOptions().InvokeColor(unchecked((int)0x7FFF00FF)).InvokeWidth(10) : new PolylineOptions().InvokeColor(unchecked((int)0x7F0000FF)).InvokeWidth(10);
+			PolylineOptions polylineOptions = track.TrackType == GalleRia.Core.TrackType.Planning ? new PolylineOptions().InvokeColor(unchecked((int)0x7FFF00FF)).InvokeWidth(10) : new PolylineOptions().InvokeColor(unchecked((int)0x7F0000FF)).InvokeWidth(10);
 
 			// Z-index 1 draws the line above map features that keep the default of 0.
-			polylineOptionType.InvokeZIndex(1);
+			polylineOptions.InvokeZIndex(1);
 
 			foreach (var tp in track.Trackpoints)
-				polylineOptionType.Add(new Android.Gms.Maps.Model.LatLng(tp.LatLong.Lat, tp.LatLong.Lng));
+				polylineOptions.Add(new Android.Gms.Maps.Model.LatLng(tp.LatLong.Lat, tp.LatLong.Lng));
 
-			var t = (mapView as MapView).Map.AddPolyline(polylineOptionType);
-			return t;
+			return (mapView as MapView).Map.AddPolyline(polylineOptions);
 		}
 
 		public object AddAreaToPlatformMap(GalleRia.Core.PArea area, object mapView)
@@ -305,8 +303,7 @@ namespace EvbeRix
             foreach (var tp in area.Area)
                 polygonOptions.Add(new Android.Gms.Maps.Model.LatLng(tp.LatLong.Lat, tp.LatLong.Lng));
 				
-			var p = (mapView as MapView).Map.AddPolygon(polygonOptions);
-			return p;
+			return (mapView as MapView).Map.AddPolygon(polygonOptions);
 		}
 
 		public GalleRia.Service.MapBounds GetCurrentMapBounds(object map)
