@@ -42,7 +42,7 @@ namespace EvbeRix
 			{
 				// The last argument turns network fetching off for offline tours, leaving cached
 				// tiles only.
-				var webTileMgr = new TileMgr(Global.GetClient(true).GetLogger(), Global.Cache, _provider, _providerKey, (Global.Cache.ActiveTour.Get(true).UseOffline ? false : true));
+				var webTileMgr = new TileMgr(Global.GetClient(true).GetLogger(), Global.Cache, _provider, _providerKey, !Global.Cache.ActiveTour.Get(true).UseOffline);
 				var data = webTileMgr.Get(x, y, zoom);
 				return (data == null ? null : new Tile(TILE_WIDTH, TILE_HEIGHT, data));
 			}
