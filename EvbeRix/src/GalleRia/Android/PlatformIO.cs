@@ -142,7 +142,7 @@ namespace GalleRia.Android{
         /// </summary>
         public System.Collections.Generic.List<string> ListFiles(FilePersistence persistence, string prefix)
         {
-            var dirPath = getDirectorylName(persistence);
+            var dirPath = getDirectoryName(persistence);
             var dir = new DirectoryInfo(dirPath);
             var names = new System.Collections.Generic.List<string>();
             foreach (var fileInfo in dir.GetFiles(prefix + "*"))
@@ -164,14 +164,14 @@ namespace GalleRia.Android{
         string getFullName(string fileName, FilePersistence persistence)
         {
             if (persistence != FilePersistence.AbsolutePath)
-                return System.IO.Path.Combine(getDirectorylName(persistence), fileName);
+                return System.IO.Path.Combine(getDirectoryName(persistence), fileName);
             return fileName;
         }
 
         /// <summary>
         /// Every persistence value currently maps to the same app data folder.
         /// </summary>
-        string getDirectorylName(FilePersistence persistence)
+        string getDirectoryName(FilePersistence persistence)
         {
             switch (persistence)
             {
