@@ -23,14 +23,14 @@ namespace EvdeNor
                 if (!disabled.Contains(fn))
                 {
                     // Features without a rename get an empty Text, not null.
-                    Feature inventory = new Feature(fn) { Enabled = true, Text = renamed.ContainsKey(fn) ? renamed[fn] : "" };
+                    Feature feature = new Feature(fn) { Enabled = true, Text = renamed.ContainsKey(fn) ? renamed[fn] : "" };
                     if (icons.ContainsKey(fn))
                     {
                         // Features without a mapped icon keep whatever Icon the Feature
                         // constructor gives them.
-                        inventory.Icon = icons[fn];
+                        feature.Icon = icons[fn];
                     }
-                    Features.Add(inventory);
+                    Features.Add(feature);
                 }
             }
             return Features;
