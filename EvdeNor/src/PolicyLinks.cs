@@ -12,7 +12,7 @@ namespace EvdeNor
         /// </summary>
         public override View Get(string msg)
         {
-            Label part1 = new Label
+            Label message = new Label
             {
                 Text = msg,
                 HorizontalOptions = LayoutOptions.Center,
@@ -37,9 +37,7 @@ namespace EvdeNor
                 })
             });
 
-            // This label reads "Data" and opens the data agreement; the variable name does not
-            // match its text.
-            Label termsOfUse = new Label
+            Label data = new Label
             {
                 Text = "Data",
                 TextColor = Color.Blue,
@@ -48,7 +46,7 @@ namespace EvdeNor
                 FontSize = Styles.AttributionSize
             };
 
-            termsOfUse.GestureRecognizers.Add(new TapGestureRecognizer()
+            data.GestureRecognizers.Add(new TapGestureRecognizer()
             {
                 Command = new Command(() =>
                 {
@@ -56,9 +54,7 @@ namespace EvdeNor
                 })
             });
 
-            // This label reads "Terms of Use" and opens the terms page; the variable name does not
-            // match its text.
-            Label data = new Label
+            Label termsOfUse = new Label
             {
                 Text = "Terms of Use",
                 TextColor = Color.Blue,
@@ -67,7 +63,7 @@ namespace EvdeNor
                 FontSize = Styles.AttributionSize
             };
 
-            data.GestureRecognizers.Add(new TapGestureRecognizer()
+            termsOfUse.GestureRecognizers.Add(new TapGestureRecognizer()
             {
                 Command = new Command(() =>
                 {
@@ -81,18 +77,18 @@ namespace EvdeNor
                 Orientation = StackOrientation.Vertical,
                 Children =
                     {
-                        part1,
+                        message,
                         new StackLayout 
                     { 
                         HorizontalOptions = LayoutOptions.Center, 
                         VerticalOptions = LayoutOptions.Center, 
                         Orientation = StackOrientation.Horizontal,
                         Children = {
-                            termsOfUse,
+                            data,
                             new Label (){Text = " & ", FontSize = Styles.AttributionSize, VerticalOptions = LayoutOptions.Center},
                             privacy,
                             new Label(){Text = " & ", FontSize = Styles.AttributionSize, VerticalOptions = LayoutOptions.Center},
-                            data
+                            termsOfUse
                         }
                     },
                         new BoxView { MinimumHeightRequest = 10 }
