@@ -30,10 +30,9 @@ namespace EvdeNor
 
             // Falls back to the last known device position when the map state or its centre is
             // missing.
-            Position position = null != state?.Center ?
+            Center = null != state?.Center ?
                 new Position { Latitude = state.Center.Lat, Longitude = state.Center.Lng } :
                 new Position { Latitude = Global.Location.GetLastKnownPosition().Lat, Longitude = Global.Location.GetLastKnownPosition().Lng };
-            Center = position;
             Food = Global.Layers.SearchQuery.Categories.Contains(Category.Food);
             Lodging = Global.Layers.SearchQuery.Categories.Contains(Category.Lodging);
             Camping = Global.Layers.SearchQuery.Categories.Contains(Category.Camping);
