@@ -179,7 +179,7 @@ namespace EvdeNor
 			if (t.Route.Waypoints != null)  {
 				foreach (GalleRia.Service.Waypoint w in t.Route.Waypoints) {
 
-					WaypointContext fpc = new WaypointContext() { WaypointID = w.WaypointID };
+					WaypointContext context = new WaypointContext() { WaypointID = w.WaypointID };
 					// The title prefix before the first '-' holds codes split on '/' or ','.
 					// Example: "HOS/CG-Inn" gives ["HOS", "CG"] and the title becomes "Inn".
 					string[] tags = w.Title.Split('-')[0].Split(new string[]{"/", ","}, StringSplitOptions.None);
@@ -219,13 +219,13 @@ namespace EvdeNor
 
 						// A leading '?' is stripped, so "?CG" and "CG" give the same tag.
 						string tag = tags[i].StartsWith("?") ? tags[i].Substring(1) : tags[i];
-						AddUniqueTag(fpc.Tags, tag);
-						AddUniqueSubCategory(fpc.Subcategories, c);
+						AddUniqueTag(context.Tags, tag);
+						AddUniqueSubCategory(context.Subcategories, c);
 
 						// Copy first as primary item
 						if (i == 0)  {
-							fpc.PrimarySubTag = tag;
-							fpc.GalleRiaCategory = c;
+							context.PrimarySubTag = tag;
+							context.GalleRiaCategory = c;
 						}
 					}
 
@@ -234,29 +234,29 @@ namespace EvdeNor
 					// Read before Sym is overwritten with the serialized context below.
 					switch (w.Sym) {
 						case "Navaid, Green":
-							fpc.PrimarySubTag = "AS";
+							context.PrimarySubTag = "AS";
 							isOther = true;
 							break;
 						case "Navaid, Amber":
-							fpc.PrimarySubTag = "LS";
+							context.PrimarySubTag = "LS";
 							isOther = true;
 							break;
 						case "Navaid, Red":
-							fpc.PrimarySubTag = "NS";
+							context.PrimarySubTag = "NS";
 							isOther = true;
 							break;
 					}
 
 					// A Navaid symbol overrides the category with Town.
 					if (isOther) {
-						AddUniqueTag(fpc.Tags, fpc.PrimarySubTag);
-						fpc.GalleRiaCategory = Category.Town;
+						AddUniqueTag(context.Tags, context.PrimarySubTag);
+						context.GalleRiaCategory = Category.Town;
 					}
 
-					fpc.Nearby = w.Nearby;
+					context.Nearby = w.Nearby;
 
 					// Save back
-					w.Sym =  Serialization.ObjectToString(fpc);
+					w.Sym =  Serialization.ObjectToString(context);
 
 					// Remove tag heading from title
 					if (w.Title.IndexOf('-') > 0) {
