@@ -68,7 +68,7 @@ namespace EvveLix
 			var io = Resolver.Resolve<IPlatformIO>();
 			var log = Resolver.Resolve<ILog>();
 			var cache = new CacheManager(io);
-			var geo = CrossGeolocator.Current as IGeolocator;
+			var geo = CrossGeolocator.Current;
 
 			// Set before Global.Init, which receives the config and services built here.
 			Global.ServiceURL = "https://api.tourplatform.example/";
