@@ -202,16 +202,14 @@ namespace GalleRia.Core
             {
                 foreach (var item in src.Waypoints)
                 {
-                    // The cast throws if an item is not a Service.Waypoint.
-                    var src2 = (Service.Waypoint)item;
                     var newPoint = new Service.Waypoint
                     {
-                        WaypointID = src2.WaypointID,
-                        Desc = src2.Desc,
-                        Ele = src2.Ele,
-                        LatLong = src2.LatLong,
-                        Sym = src2.Sym,
-                        Title = src2.Title,
+                        WaypointID = item.WaypointID,
+                        Desc = item.Desc,
+                        Ele = item.Ele,
+                        LatLong = item.LatLong,
+                        Sym = item.Sym,
+                        Title = item.Title,
                         Nearby = item.Nearby
                     };
                     newRot.Waypoints.Add(newPoint);
@@ -300,15 +298,14 @@ namespace GalleRia.Core
             {
                 foreach (var item in src.Waypoints)
                 {
-                    var src2 = (Service.Waypoint)item;
                     var newPoint = new Service.Waypoint
                     {
-                        WaypointID = src2.WaypointID,
-                        Desc = src2.Desc,
-                        Ele = src2.Ele,
-                        LatLong = src2.LatLong,
-                        Sym = src2.Sym,
-                        Title = src2.Title,
+                        WaypointID = item.WaypointID,
+                        Desc = item.Desc,
+                        Ele = item.Ele,
+                        LatLong = item.LatLong,
+                        Sym = item.Sym,
+                        Title = item.Title,
                         Nearby = item.Nearby
                     };
                     newRot.Waypoints.Add(newPoint);
