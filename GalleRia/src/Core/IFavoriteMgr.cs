@@ -19,7 +19,7 @@ namespace GalleRia.Core
 	{
 		bool IsFavorite(int TourID);
         Task<bool> ToggleFavoriteAsync(int TourID);
-		Task<bool> SetFavoriteAsync(int TouriD, bool val);
+		Task<bool> SetFavoriteAsync(int tourID, bool val);
 		Task<TourResults> GetTours();
 		/// <summary>
 		/// Moves a favorite to the new ID when a tour's ID changes, for example after it is first
