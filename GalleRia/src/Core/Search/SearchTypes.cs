@@ -123,17 +123,3 @@ namespace GalleRia.Core.Search
     }
 
 }
-
-namespace GalleRia.Core
-{
-    public interface ISearchMgr
-    {
-        Task<Search.Results> SearchAsync(Search.Query q);
-        Task<Search.DetailResult> GetDetailAsync(string reference);
-        IClientAsync GetClient();
-        /// <summary>
-        /// Maps raw category strings to one app category, with Unknown when nothing matches.
-        /// </summary>
-        Search.Category GetCategory(List<string> gCat);
-    }
-}
