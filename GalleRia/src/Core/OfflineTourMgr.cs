@@ -194,19 +194,19 @@ namespace GalleRia.Core
 
         public void CancelDownload()
         {
-            SaveState(action =>
+            SaveState(u =>
                       {
-                          action.TourDownload = null;
+                          u.TourDownload = null;
                       });
         }
 
         public void PauseDownload()
         {
-            SaveState(action =>
+            SaveState(u =>
                       {
                           // Runs only inside SaveState's non-null check, so pausing with no
                           // download does nothing.
-                          action.TourDownload.Status = TourDownloadStatus.Paused;
+                          u.TourDownload.Status = TourDownloadStatus.Paused;
                       });
         }
 
@@ -233,7 +233,7 @@ namespace GalleRia.Core
 
             // The status is set before the source is read, because the loop below stops as soon as
             // it is no longer Downloading.
-            SaveState(action => action.TourDownload.Status = TourDownloadStatus.Downloading);
+            SaveState(u => u.TourDownload.Status = TourDownloadStatus.Downloading);
 
             TourDownloadTileSource tds;
             lock (_locker)
@@ -282,11 +282,11 @@ namespace GalleRia.Core
                     // below.
                     Task.WaitAll(all.ToArray(), new TimeSpan(0, 0, 1));
 
-                    SaveState(action =>
+                    SaveState(u =>
                               {
-                                  action.TourDownload.FilesCompleted += queued;
-                                  _cache.ActiveUser.Save(action);
-                                  continueFromOpenCycleMap = action.TourDownload.FilesCompleted < action.TourDownload.TotalFiles;
+                                  u.TourDownload.FilesCompleted += queued;
+                                  _cache.ActiveUser.Save(u);
+                                  continueFromOpenCycleMap = u.TourDownload.FilesCompleted < u.TourDownload.TotalFiles;
                               });
 
                     downloadedTiles += queued;
@@ -309,9 +309,9 @@ namespace GalleRia.Core
                         return res;
                     }
                 }
-                var t1 = DateTime.Now;
+                var startTime = DateTime.Now;
                 var zipBits = await _client.Download(zipUri);
-                var elapsedSec = (DateTime.Now - t1).TotalSeconds;
+                var elapsedSec = (DateTime.Now - startTime).TotalSeconds;
                 // Bytes per second for this zip; 0 when it came within the clock's resolution.
                 res.Speed = elapsedSec > 0 ? zipBits.Length / elapsedSec : 0;
 
@@ -341,10 +341,10 @@ namespace GalleRia.Core
                                 _logger.Info(String.Format("saved image {0}", entry.Name));
                             }
                         }
-                        SaveState(action =>
+                        SaveState(u =>
                                   {
                                       // In GalleRia mode FilesCompleted counts zips, not tiles.
-                                      action.TourDownload.FilesCompleted += 1;
+                                      u.TourDownload.FilesCompleted += 1;
                                   });
 
                         if (GetStatus() == TourDownloadStatus.Paused)
@@ -362,7 +362,7 @@ namespace GalleRia.Core
             {
                 if (IsAvailableOffline(user2.TourDownload.TourID))
                 {
-                    SaveState(action => { action.TourDownload = null; });
+                    SaveState(u => { u.TourDownload = null; });
                     return res;
                 }
 
@@ -376,7 +376,7 @@ namespace GalleRia.Core
                 _cache.OfflineTours.Save(offlineTours);
                 await _favMgr.SetFavoriteAsync(user2.TourDownload.TourID, true);
 
-                SaveState(action => { action.TourDownload = null; });
+                SaveState(u => { u.TourDownload = null; });
                 // user2 was read before the state was cleared, so its TourID is still valid here.
                 _tourMgr.GetTour(user2.TourDownload.TourID, true);
                 return res;
