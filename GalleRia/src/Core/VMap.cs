@@ -65,24 +65,23 @@ namespace GalleRia.Core
         /// to the region the map currently shows. Failures are logged through IPlatformIO when one
         /// resolves, and are otherwise swallowed.
         /// </summary>
-        public void DrawMapContent(TourBounds tourBounds, object _mapView)
+        public void DrawMapContent(TourBounds tourBounds, object mapView)
         {
             try
             {
                 MapBounds bounds;
                 var boundsPoints = tourBounds as TourBoundsByCorners;
                 if(boundsPoints != null){
-                    var tb = boundsPoints;
-                    bounds = new MapBounds(tb.NorthEast, tb.SouthWest);
+                    bounds = new MapBounds(boundsPoints.NorthEast, boundsPoints.SouthWest);
                 }else{
-                    bounds = _platformMap.GetCurrentMapBounds(_mapView);
+                    bounds = _platformMap.GetCurrentMapBounds(mapView);
                 }
 
                 // Markers go first because ShowHideMarkers also rebuilds the cluster markers.
                 // Tracks and areas do not depend on them.
-                ShowHideMarkers(bounds, _mapView);
-                ShowHideTracks(bounds, _mapView);
-                ShowHideAreas(bounds, _mapView);
+                ShowHideMarkers(bounds, mapView);
+                ShowHideTracks(bounds, mapView);
+                ShowHideAreas(bounds, mapView);
             }
             catch (Exception ex)
             {
@@ -103,12 +102,9 @@ namespace GalleRia.Core
             if (res == null || res.Places == null)
                 return;
 
-            var s = new SearchMgr();
-
             foreach (var r in res.Places)
             {
-                var type = r.POIType;
-                switch (type)
+                switch (r.POIType)
                 {
                     case VPOIType.Waypoint:
                     case VPOIType.Bikeshare:
@@ -153,7 +149,7 @@ namespace GalleRia.Core
                             var context = (HazardContext) Serialization.StringToObject(r.Context, typeof(HazardContext));
 
                             var parea = new PArea(r.WaypointID,
-                                                  r.Area as List<Trackpoint>,
+                                                  r.Area,
                                                   r.POIType,
                                                   VMapLayerType.Search,
                                                   r.Title,
@@ -165,7 +161,7 @@ namespace GalleRia.Core
                             AddAreaToVMap(parea);
 
                             //let's add the center point, unless the hazard's own point marker is there
-                            var area_bb = MapCalc.GetBounds(new Track(){Trackpoints = r.Area as List<Trackpoint>});
+                            var area_bb = MapCalc.GetBounds(new Track(){Trackpoints = r.Area});
                             // Centre of the outline's bounding box, e.g. NE (60.2, 10.8) and SW
                             // (59.8, 10.4) give (60.0, 10.6). This is not the polygon centroid.
                             var hazard_center = new LatLong((area_bb.NorthEast.Lat + area_bb.SouthWest.Lat)/2.0, (area_bb.NorthEast.Lng + area_bb.SouthWest.Lng)/2.0);
@@ -189,7 +185,7 @@ namespace GalleRia.Core
                     default:
                         // The result's own Context is dropped; these markers always carry a
                         // WaypointContext with category Unknown.
-                        var context2 = Serialization.ObjectToString(new WaypointContext{GalleRiaCategory = Category.Unknown});
+                        var unknownContext = Serialization.ObjectToString(new WaypointContext{GalleRiaCategory = Category.Unknown});
 
                         AddMarkerToVMap(new PMarker(
                             r.WaypointID,
@@ -198,7 +194,7 @@ namespace GalleRia.Core
                             VMapLayerType.Search,
                             r.Title,
                             r.Desc,
-                            context2,
+                            unknownContext,
                             string.IsNullOrEmpty(r.ImageURL) ? null : r.ImageURL,
                             false));
                         break;
@@ -595,7 +591,7 @@ namespace GalleRia.Core
                 return;
 
             var deleteMe = new List<PMarker>();
-            foreach (var marker in Markers.Cast<PMarker>().Where(m => m.LayerType == layerType))
+            foreach (var marker in Markers.Where(m => m.LayerType == layerType))
             {
                 deleteMe.Add(marker);
             }
@@ -610,13 +606,13 @@ namespace GalleRia.Core
             }
 
             //and the same for areas
-            var deleteMe2 = new List<PArea>();
-            foreach (var area in Areas.Cast<PArea>().Where(a => a.LayerType == layerType))
+            var areasToDelete = new List<PArea>();
+            foreach (var area in Areas.Where(a => a.LayerType == layerType))
             {
-                deleteMe2.Add(area);
+                areasToDelete.Add(area);
             }
 
-            foreach (PArea ar in deleteMe2)
+            foreach (PArea ar in areasToDelete)
             {
                 // Areas are removed by their platform object, whereas markers are removed by the
                 // PMarker itself.
@@ -636,7 +632,7 @@ namespace GalleRia.Core
                 return;
 
             var deleteMe = new List<Track>();
-            foreach (var track in Tracks.Cast<Track>().Select(t => t))
+            foreach (var track in Tracks)
             {
                 deleteMe.Add(track);
             }
@@ -661,7 +657,7 @@ namespace GalleRia.Core
                 return;
 
             var deleteMe = new List<PArea>();
-            foreach (var area in Areas.Cast<PArea>().Select(t => t))
+            foreach (var area in Areas)
             {
                 deleteMe.Add(area);
             }
@@ -711,9 +707,9 @@ namespace GalleRia.Core
             // Old clusters are removed first, so the Cluster layer is empty when MapClustering is
             // built over this map.
             RemoveLayerFromMap(VMapLayerType.Cluster);
-            var clusterEnable = new MapClustering(this, bounds);
+            var clustering = new MapClustering(this, bounds);
             var zoom = _platformMap.GetZoom(mapView);
-            var clusters = clusterEnable.MakeClusters(zoom,
+            var clusters = clustering.MakeClusters(zoom,
                                                       _platformMap.GetWidth(mapView),
                                                       _platformMap.GetHeight(mapView));
             foreach(var c in clusters){
@@ -728,7 +724,7 @@ namespace GalleRia.Core
                 
                 // Drawn only when inside bounds and not absorbed by a cluster. A marker that is
                 // already drawn is not added again.
-                if (m.Contains(bounds) && !clusterEnable.IsHiddenByCluster(m.MarkerID))
+                if (m.Contains(bounds) && !clustering.IsHiddenByCluster(m.MarkerID))
                 {
                     if (m.PlatformObject == null)
                     {
