@@ -121,8 +121,7 @@ namespace GalleRia.Core
                 }
 
                 // The request times out after 15 seconds.
-                object obj = await _client.GetHttpAsync(placesUri.AbsoluteUri, "GET", typeof(SummaryRootObject), false, new TimeSpan(0, 0, 15));
-                SummaryRootObject r = (SummaryRootObject)obj;
+                SummaryRootObject r = (SummaryRootObject)await _client.GetHttpAsync(placesUri.AbsoluteUri, "GET", typeof(SummaryRootObject), false, new TimeSpan(0, 0, 15));
 
                 foreach (var m in r.results)
                 {
@@ -171,8 +170,7 @@ namespace GalleRia.Core
             {
                 PlacesUri = new Uri(String.Format(placesDetailUriTemplate, reference, this._lic));
 
-                object obj = await _client.GetHttpAsync(PlacesUri.AbsoluteUri, "GET", typeof(DetailRootObject), false, new TimeSpan(0, 0, 15));
-                DetailRootObject r = (DetailRootObject)obj;
+                DetailRootObject r = (DetailRootObject)await _client.GetHttpAsync(PlacesUri.AbsoluteUri, "GET", typeof(DetailRootObject), false, new TimeSpan(0, 0, 15));
                 result = MapGoogleDetailResult(r.result);
             }
             catch (Exception ex)
