@@ -93,8 +93,7 @@ namespace GalleRia.Core
             {
                 body = sr.ReadToEnd();
             }
-            var t = JsonConvert.DeserializeObject<T>(body);
-            return t;
+            return JsonConvert.DeserializeObject<T>(body);
         }
 
         public static string DoublesToString(double? d1, double? d2)
