@@ -50,8 +50,7 @@ namespace GalleRia.Core
                 _cache.ActiveUser.Save(activeUser);
 
                 // post immediately
-                var u = await Tick(new Tracking(trackingType));
-                resp = u;
+                resp = await Tick(new Tracking(trackingType));
                 // The timer is set only if the first post did not throw; an error status inside
                 // the response does not stop it.
                 _platformScheduler.SetTimer(_cache.ActiveSettings.Get().trackingIntervalSeconds);
