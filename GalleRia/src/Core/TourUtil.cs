@@ -52,9 +52,9 @@ namespace GalleRia.Core
                 {
                     if (t.HasElevation == false && trk.Trackpoints != null)
                     {
-                        foreach (var properties in trk.Trackpoints)
+                        foreach (var trackpoint in trk.Trackpoints)
                         {
-                            if (properties.Ele > 0)
+                            if (trackpoint.Ele > 0)
                             {
                                 t.HasElevation = true;
                                 // This break leaves only the trackpoint loop; the outer check
@@ -91,8 +91,8 @@ namespace GalleRia.Core
             {
                 for (int p = 0; r.Tracks[trk].Trackpoints != null && p < r.Tracks[trk].Trackpoints.Count; p++)
                 {
-                    LatLong track = new LatLong(r.Tracks[trk].Trackpoints[p].LatLong.Lat, r.Tracks[trk].Trackpoints[p].LatLong.Lng);
-                    int dst = Calculations.DistanceMeters(pt, track);
+                    LatLong point = new LatLong(r.Tracks[trk].Trackpoints[p].LatLong.Lat, r.Tracks[trk].Trackpoints[p].LatLong.Lng);
+                    int dst = Calculations.DistanceMeters(pt, point);
                     if (dst < min)
                     {
                         min = dst;
