@@ -308,16 +308,16 @@ namespace GalleRia.Core
             // 5, 4, 3 and 2.
             if (start.Index <= end.Index) {
                 for (int i = start.Index; i <= end.Index; i++) {
-                    AddToPath1 (t, state, start.Route, i);    
+                    AddPointToPath (t, state, start.Route, i);    
                 }
             } else {
                 for (int i = start.Index; i >= end.Index; i--) { 
-                    AddToPath1 (t, state, start.Route, i);    
+                    AddPointToPath (t, state, start.Route, i);    
                 }
             }
         }
 
-        void AddToPath1(Tour t, PathTraversalState state, int route, int i)
+        void AddPointToPath(Tour t, PathTraversalState state, int route, int i)
         {
             double dst = 0;
             bool skip = false;
