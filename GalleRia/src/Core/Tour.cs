@@ -373,7 +373,7 @@ namespace GalleRia.Core {
 		/// why the TourID assignment stores nothing when EXPLORING_TOUR_ID is 0.
 		/// </summary>
 		public Tour() {
-			TourID = TourID = EXPLORING_TOUR_ID;
+			TourID = EXPLORING_TOUR_ID;
 			Posting = TourAccessType.Public;
 			// Lists start empty rather than null so bindings and loops can enumerate them on a new
 			// tour; Tags, Route and RouteGraph still start null.
