@@ -313,7 +313,7 @@ namespace GalleRia.Service.V1
                 // Cookies are looked up under the base address, so the server's cookie must have a
                 // path that matches it, or none are found.
                 var cs = cookies.GetCookies(new Uri(_urlBase));
-                foreach (Cookie c in cs.Cast<Cookie>())
+                foreach (Cookie c in cs)
                 {
                     // StartsWith also matches names that only begin with .ASPXAUTH; the first
                     // match is kept.
