@@ -67,7 +67,7 @@ namespace GalleRia.DAL
                     "https://productionstorage.example/images/", 
                     "https://stagingstorage.example/images/" };
 
-            for (int i = 0; i < badSites.ToArray().Length; i++)
+            for (int i = 0; i < badSites.Count; i++)
             {
                 if (s.StartsWith(badSites[i]))
                 {
